@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class FloatRangeVariable : ScriptableObject
+{
+    public FloatRange Value;
+}
