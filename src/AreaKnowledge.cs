@@ -28,11 +28,11 @@ public class AreaKnowledge : MonoBehaviour
     }
 
     /// <summary>
-    /// Changes every offer in the area by amt; it is not clamped here, so a cost can go below 0.
+    /// Changes every offer in the area by amt, floored at 0 as setCost does.
     /// </summary>
     public void adjustPrices(int amt) {
         foreach (KnowledgeObject ko in knowledgeObjectsInScene) {
-            ko.cost += amt;
+            ko.cost = Mathf.Max(0, ko.cost + amt);
         }
     }
 }

@@ -54,7 +54,7 @@ public class CameraController : MonoBehaviour
         return cameraBounds.Contains(pos);
     }
 
-    public void flashDamageScreen(float t)
+    public void flashDamageScreen(float t = 0.1f)
     {
         StartCoroutine(flashDamageScreenRoutine(t));
     }

@@ -14,8 +14,8 @@ public class DamageParticle : MonoBehaviour
     // --------------------------
     void OnParticleCollision(GameObject other)
     {
-        // An empty string still passes this check and is sent as a sound name.
-        if (sound != null)
+        // Unity stores an unset name as "", which plays nothing.
+        if (!string.IsNullOrEmpty(sound))
         {
             MasterAudio.PlaySound3DAtVector3AndForget(sound, other.transform.position);
         }

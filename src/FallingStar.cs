@@ -13,11 +13,10 @@ public class FallingStar : Hazard
     private Vector2 prevPos;
     private bool spotsSet;
 
-    private void Start()
+    private void Awake()
     {
         startPos = transform.position;
-        // Speed scales with hazard difficulty once, at spawn; fire must come after Start for the
-        // scaled value to apply.
+        // Speed scales with hazard difficulty once, at spawn (Awake), before fire can be called.
         speed *= DifficultyController.Main.getHazardDifficulty();
 
         var main = pS.main;
@@ -44,9 +43,8 @@ public class FallingStar : Hazard
         spotsSet = true;
         Vector2 normalizedDir = ((Vector2)transform.position - startPos).normalized;
         float dist = Vector2.Distance(transform.position, startPos);
-        // Loops once per unit of distance but steps 50 units per pass, so spots run well past the
-        // path; those below zero are skipped.
-        for (int i = 0; i < dist; i++)
+        // A spot every 50 units up to the path's end; those below zero are skipped.
+        for (int i = 0; i * 50 < dist; i++)
         {
             Vector2 targetPos = startPos + normalizedDir * (i * 50) + Ju.AdjustedRandomUnitVector(new FloatRange(0, 10));
             if (targetPos.y < 0)

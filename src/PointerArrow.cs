@@ -42,14 +42,15 @@ public class PointerArrow : MonoBehaviour
         PlayerAbility ability = PlayerController.Main.abilities[(int)PlayerAbilityType.Teleport];
         foreach (Image m in abilityMark.list)
         {
-            // Mark i shows only when the cursor is more than i teleport ranges away (minus 2);
-            // every mark is put at one range along the arrow.
+            // Mark i shows only when the cursor is more than i teleport ranges away (minus 2),
+            // and is put at i ranges along the arrow.
             m.gameObject.SetActive(ability && ability.range > 0 && dist - 2 > i * ability.range);
             if (ability && ability.range > 0)
             {
                 m.color = new Color(m.color.r, m.color.g, m.color.b, image.color.a);
-                m.transform.localPosition = new Vector3(ability.range, m.transform.localPosition.y);
+                m.transform.localPosition = new Vector3(i * ability.range, m.transform.localPosition.y);
             }
+            i++;
         }
 
         transform.eulerAngles = new Vector3(0, 0, Ju.AngleBetween(transform.position, PlayerCursor.Main.transform.position));

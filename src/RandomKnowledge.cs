@@ -11,9 +11,8 @@ public class RandomKnowledge : MonoBehaviour
     {
         // i steps from -num/2 for num items; e.g. num 3 gives -1.5, -0.5, 0.5.
         for (float i = -num/2f; i < num/2f; i++) {
-            // Items sit 96 apart; the 48 shift centres even counts and num 1, which would
-            // otherwise be offset.
-            KnowledgeObject k = Instantiate(ObjectPrefabs.Main.knowledgeGlass, transform.position + new Vector3((num == 1 || num % 2 == 0 ? 48 : 0) + i * 96, 0), Quaternion.identity);
+            // Items sit 96 apart; the 48 shift centres every count (num 3 gives -96, 0, 96).
+            KnowledgeObject k = Instantiate(ObjectPrefabs.Main.knowledgeGlass, transform.position + new Vector3(48 + i * 96, 0), Quaternion.identity);
             // Up to 1000 random tries; count includes copies already owned and offered in the
             // area.
             for (int j = 0; j < 1000; j++) {

@@ -31,8 +31,8 @@ public class ScorePanel : MonoBehaviour
         DarkTonic.MasterAudio.MasterAudio.PlaySound("UseSkill", 1);
         yield return new WaitForSeconds(1);
         TimeSpan ts = TimeSpan.FromSeconds(TimeController.Main.timeSinceStart);
-        // Minutes exclude hours, so a run past an hour wraps the display.
-        string timeString = string.Format("{0:D2}:{1:D2}", ts.Minutes, ts.Seconds);
+        // Minutes count the hours in, so a run past an hour shows e.g. "61:05".
+        string timeString = string.Format("{0:D2}:{1:D2}", (int)ts.TotalMinutes, ts.Seconds);
         timeContainer.SetActive(true);
         timeText.text = timeString;
         DarkTonic.MasterAudio.MasterAudio.PlaySound("UseSkill", 1);

@@ -43,7 +43,7 @@ public class TimeController : MonoBehaviour
         Time.timeScale = 1;
     }
     //Freeze the time for 't' time
-    public void freezeTime(float t){
+    public void freezeTime(float t = 0.1f){
         // Freezes are not cancelled by a later setTimeScale call, and whichever one ends first
         // sets the scale back to 1.
         StartCoroutine(this.freezeTimeRoutine(t));
@@ -55,8 +55,7 @@ public class TimeController : MonoBehaviour
     }
     //Displays the time
     public static string DisplayTime(float seconds){
-        // For example, 125.4 seconds becomes "2:05". The seconds part is rounded, so 59.6 shows as
-        // "0:60".
-        return string.Format("{0:0}:{1:00}", Mathf.Floor(seconds/60), (seconds%60));
+        // For example, 125.4 seconds becomes "2:05"; the seconds part counts whole seconds.
+        return string.Format("{0:0}:{1:00}", Mathf.Floor(seconds/60), Mathf.Floor(seconds%60));
     }
 }
