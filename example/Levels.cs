@@ -377,6 +377,8 @@ public static class Levels
         e.watchesPlayer = true;
         e.silver = 2;
         e.flapAS = g.AddComponent<AudioSource>();
+        // The flapping loop stops while the game is paused.
+        g.AddComponent<PauseAudioWhenPaused>().aS = e.flapAS;
         e.animSprites.Add(Build.BlankSprite);
         return e;
     }

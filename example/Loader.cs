@@ -34,6 +34,9 @@ public static class Loader
         Animator.RegisterEvent("Close", 0.25f, "endClose");
         Animator.RegisterEvent("Die", 0.5f, "die");
 
+        // The layer collision matrix: the teleport ball (Player layer) leaves from inside the player.
+        Physics2D.IgnoreLayerCollision(Layer("Player"), Layer("Player"));
+
         // Master Audio's sound groups and their buses (set up in the scene in Unity).
         foreach (string s in new[] { "BossDie", "Bounce", "ChunkCrash", "CoinCollect", "Coins", "EnemyDie", "EnemyHit",
             "EnemyShootWindup", "EnemySpawn", "Explosion", "Flaps", "Jump", "PlayerDie", "PlayerHit", "Poof",
@@ -360,6 +363,8 @@ public static class Loader
 
         Keep("Options").AddComponent<Options>();
         Keep("SaveController").AddComponent<SaveController>();
+        // Master Audio starts silent in the scene; SoundController fades it in.
+        MasterAudio.MasterVolumeLevel = MasterAudio.PlaylistMasterVolume = 0;
         Keep("SoundController").AddComponent<SoundController>();
         Keep("PlayMusic").AddComponent<PlayMusic>().playlistName = "Music";
         Keep("SteamManager").AddComponent<SteamManager>();

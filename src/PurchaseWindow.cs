@@ -17,6 +17,9 @@ public abstract class PurchaseWindow : MonoBehaviour
     public float selectRadius = 48;
 
     bool selected;
+    // The window whose description shows: when the cursor moves straight from one window onto
+    // the next, the old one's deselect must not hide the new one's description.
+    static PurchaseWindow described;
 
     void Update()
     {
@@ -76,12 +79,14 @@ public abstract class PurchaseWindow : MonoBehaviour
 
     protected virtual void activated()
     {
+        described = this;
         setDescription();
     }
 
     protected virtual void deactivated()
     {
-        DescriptionController.Main.turnOff();
+        if (described == this)
+            DescriptionController.Main.turnOff();
     }
 
     protected abstract void paid();

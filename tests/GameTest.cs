@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
         string data = Path.Combine(Path.GetTempPath(), "crumb-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("CRUMB_DATA", data);
         Console.SetError(errors);
+        // The same draws every run, so a test never depends on luck.
+        UnityEngine.Random.InitState(1);
         Game.Start(2);
     }
 

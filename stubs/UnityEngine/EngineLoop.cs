@@ -42,6 +42,8 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             coroutines.Clear(); invokes.Clear(); destroys.Clear();
+            // Physics steps start in phase with the frames, as at a fresh start.
+            fixedAcc = 0;
             Time.timeScale = 1;
             Input.Reset();
             Application.isQuitting = false;

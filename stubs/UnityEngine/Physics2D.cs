@@ -1,5 +1,5 @@
 // Stand-in for Unity (UnityEngine): plain 2D physics (Rigidbody2D, colliders as axis-aligned boxes, Physics2D
-// step and queries, collision/trigger messages) and the 3D Rigidbody the wheel example spins.
+// step and queries, collision/trigger messages, the layer collision matrix) and the 3D Rigidbody the wheel example spins.
 using System;
 using System.Collections.Generic;
 
@@ -149,6 +149,14 @@ namespace UnityEngine
             if (!a || !b) return;
             if (ignore) ignored.Add(key(a, b)); else ignored.Remove(key(a, b));
         }
+        // The layer collision matrix (Unity's project setting): pairs of layers that never meet.
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+        static int layerKey(int a, int b) => a < b ? a << 5 | b : b << 5 | a;
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignoredLayers.Add(layerKey(layer1, layer2)); else ignoredLayers.Remove(layerKey(layer1, layer2));
+        }
+        static bool skip(Collider2D a, Collider2D b) => ignored.Contains(key(a, b)) || ignoredLayers.Contains(layerKey(a.gameObject.layer, b.gameObject.layer));
 
         static List<Collider2D> live()
         {
@@ -225,7 +233,7 @@ namespace UnityEngine
                     foreach (Shape o in own)
                         foreach (Shape so in solid)
                         {
-                            if (!o.near(so, -Skin, other) || ignored.Contains(key(o.c, so.c))) continue;
+                            if (!o.near(so, -Skin, other) || skip(o.c, so.c)) continue;
                             if (d > 0 && so.lo[axis] >= o.hi[axis] - Skin) allowed = Mathf.Min(allowed, Mathf.Max(0, so.lo[axis] - o.hi[axis]));
                             if (d < 0 && so.hi[axis] <= o.lo[axis] + Skin) allowed = Mathf.Max(allowed, Mathf.Min(0, so.hi[axis] - o.lo[axis]));
                         }
@@ -260,7 +268,7 @@ namespace UnityEngine
             foreach (Shape o in own)
                 foreach (Shape so in solid)
                 {
-                    if (!o.near(so, -Skin) || ignored.Contains(key(o.c, so.c))) continue;
+                    if (!o.near(so, -Skin) || skip(o.c, so.c)) continue;
                     float px = Mathf.Min(o.hi[0] - so.lo[0], so.hi[0] - o.lo[0]);
                     float py = Mathf.Min(o.hi[1] - so.lo[1], so.hi[1] - o.lo[1]);
                     int axis = px < py ? 0 : 1;
@@ -286,7 +294,7 @@ namespace UnityEngine
                     if (!a.near(b, trigger ? 0 : 2 * Skin)) continue;
                     if (!trigger && a.rb?.bodyType != RigidbodyType2D.Dynamic && b.rb?.bodyType != RigidbodyType2D.Dynamic) continue;
                     long k = key(a.c, b.c);
-                    if (ignored.Contains(k)) continue;
+                    if (skip(a.c, b.c)) continue;
                     var pair = now[k] = new Pair { a = a.c, b = b.c, ra = a.rb, rb = b.rb, trigger = trigger };
                     string phase = touching.ContainsKey(k) ? "Stay2D" : "Enter2D";
                     if (trigger) { events.Add(() => sendTrigger("OnTrigger" + phase, pair)); continue; }
