@@ -199,8 +199,10 @@ public static class Levels
         boss.defaulSprite = boss.lookLeftSprite = boss.lookRightSprite = Build.BlankSprite;
         boss.deathExplosion = PS("DeathExplosion", boss.transform);
         boss.rainClouds = PS("RainClouds", boss.transform, new Vector2(0, 256));
-        boss.deathRain = PS("DeathRain", boss.transform);
+        // The rain falls from the boss onto the floor in a short burst.
+        boss.deathRain = PS("DeathRain", boss.transform, new Vector2(0, -224));
         boss.deathRain.gameObject.AddComponent<DamageParticle>();
+        Loader.Damaging(boss.deathRain, 256, 1);
         boss.deathCloud = Cloud(boss.transform, 256);
         boss.fallingStarSpawner = stars;
         boss.victoryThrone = throne.gameObject;
@@ -340,6 +342,8 @@ public static class Levels
         c.cometFire.gameObject.SetActive(false);
         c.radius = radius;
         c.fast = fast;
+        // Fast chunks may fall faster than 60, past which danger builds.
+        if (fast) c.maxMagnitude = 150;
         c.pooled = pooled;
         c.canStartRotated = true;
         c.checkForOverlap = !fast;
@@ -501,6 +505,8 @@ public static class Levels
         if (fallingStar) return fallingStar;
         fallingStar = HazardBody<FallingStar>(Build.Prefab("FallingStar"), 16, 16);
         fallingStar.rB = Build.Body(fallingStar.gameObject, 0);
+        // Its impulse is its aim (about 1024 long) times its speed: the mass makes the fall last about a second.
+        fallingStar.rB.mass = 100;
         fallingStar.pS = PS("Trail", fallingStar.transform);
         return fallingStar;
     }

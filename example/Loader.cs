@@ -82,6 +82,21 @@ public static class Loader
         return Build.Add<ParticleSystem>(name, parent);
     }
 
+    // A damaging effect's particles: one burst of duration seconds whose particles hit the colliders within
+    // radius, sending OnParticleCollision (to its DamageParticle).
+    public static void Damaging(ParticleSystem ps, float radius, float duration = 0.25f)
+    {
+        var main = ps.main;
+        main.loop = false;
+        main.duration = duration;
+        main.startLifetime = 0.5f;
+        var shape = ps.shape;
+        shape.radius = radius;
+        var c = ps.collision;
+        c.enabled = true;
+        c.sendCollisionMessages = true;
+    }
+
     // A prefab with a particle system on its root.
     static GameObject Effect(string name)
     {
@@ -402,9 +417,12 @@ public static class Loader
         force.layers = (1 << Layer("Player")) | (1 << Layer("Enemy")) | (1 << Layer("Chunk"));
         force.distanceFalloff = true;
         explosion.AddComponent<DamageParticle>().canHurtEnemies = true;
+        // ExplosionForce sizes the shape to half its radius.
+        Damaging(force.pS, 48);
         pool("Explosion", explosion);
         GameObject effects = Effect("ExplosionEffects");
         effects.AddComponent<DamageParticle>().canHurtEnemies = true;
+        Damaging(effects.GetComponent<ParticleSystem>(), 48);
         pool("ExplosionEffects", effects);
         GameObject start = Build.Prefab("ExplosionStart");
         ExplosionStart es = start.AddComponent<ExplosionStart>();

@@ -197,7 +197,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float v) => floats[name] = v;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
         public void SetTrigger(string name) => Fire(name);
 
         // Setting it again restarts the animation: its pending events start over.
