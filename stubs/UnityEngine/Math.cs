@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): math value types (Vector2/3/4, Quaternion, Mathf, Color, Rect, Bounds, Random).
+// Stand-in for Unity (UnityEngine): math value types (Vector2/3, Quaternion, Mathf, Color, Rect, Bounds, Random).
 using System;
 using System.Globalization;
 
