@@ -445,6 +445,8 @@ public static class Loader
         ch.radius = 8;
         ch.pooled = false;
         ch.playerOwned = true;
+        // Above the toss power, so the cap does not cut the throw.
+        ch.maxMagnitude = 600;
         return ch;
     }
 

@@ -19,8 +19,8 @@ public static class Game
     static Vector2? aim;
     static bool mouseMoved, mouseReset;
 
-    // Registers every scene, opens the Loader and runs frames (the Loader enters Home after one).
-    public static void Start(int frames = 1)
+    // Registers every scene, opens the Loader and runs frames (the Loader enters Home on the second).
+    public static void Start(int frames = 2)
     {
         if (!started)
         {

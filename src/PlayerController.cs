@@ -130,6 +130,8 @@ public class PlayerController : MonoBehaviour
                 burstGun.fire();
                 spend();
             }
+            else if (ability == stoneToss)
+                stoneToss.resetCharge();
             charging = false;
         }
 
@@ -137,7 +139,7 @@ public class PlayerController : MonoBehaviour
         {
             if (ability == rocket)
                 rocket.chargeRocket(Time.deltaTime);
-            else if (ability == stoneToss)
+            else if (ability == stoneToss && Crumb.Main.stats.stamina.min > 0)
                 stoneToss.charge(Time.deltaTime);
             else if (ability == burstGun)
                 burstGun.charge(Time.deltaTime);
@@ -146,10 +148,15 @@ public class PlayerController : MonoBehaviour
         if (!press)
             return;
 
-        // Ending the ricochet throw is free; every other use needs one stamina.
+        // Ending the ricochet throw or a flight is free; every other use needs one stamina.
         if (ability == ricochetTeleport && ricochetTeleport.ballOut)
         {
             ricochetTeleport.end();
+            return;
+        }
+        if (ability == wings && wings.active)
+        {
+            wings.endFlight();
             return;
         }
         if (Crumb.Main.stats.stamina.min <= 0)
@@ -182,8 +189,8 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            // Rocket, stone toss and burst gun charge while held; the stone toss spends its own
-            // stamina when it throws at full charge.
+            // Rocket, stone toss and burst gun charge while held; the stone toss charges only while
+            // stamina is left and spends its own when it throws at full charge.
             charging = true;
         }
     }
@@ -238,8 +245,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// A fresh run from Home: stats, knowledge and ability slots cleared, everything the victory or
-    /// a death turned off back on.
+    /// A fresh run from Home: stats, knowledge, ability slots and loop state cleared, everything the
+    /// victory or a death turned off back on, the score panel hidden.
     /// </summary>
     public void Reset()
     {
@@ -259,6 +266,10 @@ public class PlayerController : MonoBehaviour
         enabled = true;
         disabled = false;
 
+        ScorePanel.Main.silverContainer.SetActive(false);
+        ScorePanel.Main.timeContainer.SetActive(false);
+        ScorePanel.Main.scoreContainer.SetActive(false);
+        LoopController.Main.reset();
         AreaController.Main.goHome();
     }
 }

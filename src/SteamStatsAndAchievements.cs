@@ -206,6 +206,7 @@ class SteamStatsAndAchievements : MonoBehaviour {
       
       //if game is won
       SteamUserStats.SetStat("NumWins", m_nTotalNumWins);
+      m_bStoreStats = true;
 
       // check win-triggered achievements
       foreach (Achievement_t achievement in m_Achievements) {

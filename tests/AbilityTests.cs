@@ -131,6 +131,28 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
+    public void AFlightEndsForFreeAndTheStoneTossChargesOnlyWhileHeldWithStaminaLeft()
+    {
+        // A flight begun with the last stamina point ends on the next press.
+        Take(P.wings, UpRight);
+        Crumb.Main.stats.stamina.min = 1;
+        Tap();
+        Frames(16);
+        Assert.True(P.wings.active);
+        Tap();
+        Assert.False(P.wings.active);
+        // Two holds short of full charge, with a release between, throw nothing.
+        Crumb.Main.stats.stamina.min = 5;
+        Take(P.stoneToss, UpRight);
+        Run("press Ability", "frames 35", "release Ability", "frames 1", "press Ability", "frames 35", "release Ability", "frames 20");
+        Assert.Empty(Object.FindObjectsOfType<Chunk>());
+        // Held on after the last stamina point is thrown, it charges no more.
+        Crumb.Main.stats.stamina.min = 1;
+        Run("press Ability", "frames 170");
+        Assert.Single(Object.FindObjectsOfType<Chunk>());
+    }
+
+    [Fact]
     public void RicochetFiresABallThenTeleportsToIt()
     {
         Take(P.ricochetTeleport, UpRight);

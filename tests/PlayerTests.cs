@@ -137,6 +137,21 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void ADeathWhileFallingAfterTheBossStartsAFreshRunOnHomesFloor()
+    {
+        Run("load Boss", "frames 5");
+        Boss boss = Object.FindObjectsOfType<Boss>()[0];
+        boss.takeHit(5, 0, boss.transform.position, true);
+        Assert.True(boss.dead && LoopController.Main.falling);
+        Run("load Level4", "frames 5");
+        crumb.takeHit(5, 300, leftOfPlayer);
+        Frames(130);
+        Assert.Equal("Home", Game.Scene);
+        Assert.Equal((0, false), (LoopController.Main.loopCount, LoopController.Main.falling));
+        Assert.True(crumb.transform.position.y < 100);
+    }
+
+    [Fact]
     public void AimFollowsMouseOrStickAndTheCameraFollowsThePlayer()
     {
         Run("aim 200 12", "frames 20");

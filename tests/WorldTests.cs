@@ -290,6 +290,20 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void TheNextRunHidesTheScorePanelSoTheNextWinRevealsItOneByOne()
+    {
+        Run("load Boss", "frames 5");
+        GameObject[] boxes = { ScorePanel.Main.silverContainer, ScorePanel.Main.timeContainer, ScorePanel.Main.scoreContainer };
+        ScorePanel.Main.display();
+        Run("frames 200", "press Jump", "frames 2", "release Jump", "frames 5");
+        Assert.Equal("Home", Game.Scene);
+        Assert.All(boxes, b => Assert.False(b.activeSelf));
+        ScorePanel.Main.display();
+        Frames(2);
+        Assert.Equal(new[] { true, false, false }, boxes.Select(b => b.activeSelf));
+    }
+
+    [Fact]
     public void ScoreIsSilverPerTenThousandSecondsAndTheHighScoreIsKept()
     {
         Run("load Level1", "frames 5");
@@ -311,9 +325,12 @@ public class WorldTests : GameTest
         Run("load Level1", "frames 5");
         SteamStatsAndAchievements.Main.EndGame();
         Frames(5);
+        // A win that unlocks nothing is stored too.
+        SteamStatsAndAchievements.Main.EndGame();
+        Frames(5);
         ClearSteamAccount(false);
         SteamUserStats.GetStat("NumWins", out int wins);
-        Assert.True(wins == 1 && Achieved("ACH_LEAVE_HOME") && Achieved("ACH_WIN_1_GAME"));
+        Assert.True(wins == 2 && Achieved("ACH_LEAVE_HOME") && Achieved("ACH_WIN_1_GAME"));
         // Time keeps the lowest.
         SteamLeaderboards.main.updateLeaderboard("Time", 100);
         SteamLeaderboards.main.updateLeaderboard("Time", 200);
