@@ -154,10 +154,7 @@ public static class Levels
         sky.pS = PS("Dust", sky.transform);
         sky.aS = sky.gameObject.AddComponent<AudioSource>();
 
-        AreaDefaults defaults = Build.Add<AreaDefaults>("AreaDefaults");
-        defaults.cameraBackgroundColor = new Color(0.2f, 0.2f, 0.3f + 0.1f * n);
-        // A fall starts at the top (AreaDefaults overrides AreaController's own choice).
-        if (LoopController.Main.falling) defaults.playerStartPos = new Vector2(0, 4096);
+        // No AreaDefaults: AreaController starts a falling player at the top, a climbing one at the bottom.
         if (n == 1)
         {
             Build.Add<RunStart>("RunStart");
@@ -172,6 +169,8 @@ public static class Levels
 
     static void BuildBoss()
     {
+        // Entered only climbing, so its start is a fixed value.
+        Build.Add<AreaDefaults>("AreaDefaults").cameraBackgroundColor = new Color(0.2f, 0.2f, 0.8f);
         Walls(4, 0);
         Ground();
         Exit(new Vector2(0, 1552), 1024, 32, false);
@@ -356,17 +355,21 @@ public static class Levels
     static Angel angel;
     static BlackCloud blackCloud;
 
-    // An entity body on the Enemy layer: solid box, a larger trigger for touching the player, blank
+    // An entity body: solid box on the Enemy layer, a larger trigger for touching the player, blank
     // sprite, animator whose "Die" ends in AnimationDie.die.
     static T EnemyBody<T>(GameObject g, float size, int health) where T : Enemy
     {
         g.tag = "Enemy";
-        g.layer = L("Enemy");
         T e = g.AddComponent<T>();
         e.rB = Build.Body(g, 0);
         e.sR = Build.Sprite(g);
         e.anim = Build.Anim(g);
-        e.entityCollider = Build.Box(g, size, size);
+        e.anim.defaultState = "Fly";
+        // The solid box sits on a child on the Enemy layer, which the Player layer doesn't meet; the
+        // trigger stays on the enemy's own object (Default layer), so it still touches the player.
+        GameObject solid = Build.Obj("Solid", g.transform);
+        solid.layer = L("Enemy");
+        e.entityCollider = Build.Box(solid, size, size);
         Build.Box(g, size + 8, size + 8, true);
         g.AddComponent<AnimationDie>().anim = e.anim;
         e.stats.health = new IntRange(health, health);

@@ -29,6 +29,11 @@ public static class Loader
             Animator.RegisterEvent("Flying", 0.3f * i + 0.1f, "flap");
             Animator.RegisterEvent("Flying", 0.3f * i + 0.25f, "endFlap");
         }
+        // Enemies fly in a loop (their animators' default state): a wing beat and two sprite changes.
+        Animator.RegisterLoop("Fly", 0.5f);
+        Animator.RegisterEvent("Fly", 0.1f, "flap");
+        Animator.RegisterEvent("Fly", 0.1f, "setNextAnimSprite");
+        Animator.RegisterEvent("Fly", 0.35f, "setNextAnimSprite");
         Animator.RegisterEvent("CrossSpin", 0.5f, "crossSpinDone");
         Animator.RegisterEvent("DiamondBurst", 0.3f, "diamondBurstDone");
         Animator.RegisterEvent("Close", 0.25f, "endClose");
@@ -36,6 +41,8 @@ public static class Loader
 
         // The layer collision matrix: the teleport ball (Player layer) leaves from inside the player.
         Physics2D.IgnoreLayerCollision(Layer("Player"), Layer("Player"));
+        // The player and enemies' solid boxes pass each other; enemies touch the player by their trigger.
+        Physics2D.IgnoreLayerCollision(Layer("Player"), Layer("Enemy"));
 
         // Master Audio's sound groups and their buses (set up in the scene in Unity).
         foreach (string s in new[] { "BossDie", "Bounce", "ChunkCrash", "CoinCollect", "Coins", "EnemyDie", "EnemyHit",
@@ -239,7 +246,7 @@ public static class Loader
         stats.healthCrossEnd = Build.Obj("HealthCrossEnd", stats.transform).transform;
         stats.staminaCrossEnd = Build.Obj("StaminaCrossEnd", stats.transform).transform;
 
-        Build.Add<SilverGUI>("SilverGUI", t).text = Label("Text", t);
+        Build.Add<SilverGUI>("SilverGUI", t).text = Label("SilverText", t);
         AbilitiesGUI abilities = Build.Add<AbilitiesGUI>("AbilitiesGUI", t);
         abilities.images.Add(Build.Add<Image>("Slot0", abilities.transform));
         ExtraJumpsGUI jumps = Build.Add<ExtraJumpsGUI>("ExtraJumpsGUI", t);
@@ -253,12 +260,12 @@ public static class Loader
         burst.chargeImage = Build.Add<Image>("Charge", burst.transform);
 
         VersionGUI version = Build.Add<VersionGUI>("VersionGUI", t);
-        version.text = Label("Text", version.transform);
+        version.text = Label("VersionText", version.transform);
         Version v = version.gameObject.AddComponent<Version>();
         v.version = new VersionData { major = 1, minor = 0, revision = 0 };
 
         Message message = Build.Add<Message>("Message", t);
-        message.text = Label("Text", message.transform);
+        message.text = Label("MessageText", message.transform);
         message.back = Build.Add<Image>("Back", message.transform);
         SaveLoadSymbol save = Build.Add<SaveLoadSymbol>("SaveLoadSymbol", t);
         save.image = save.gameObject.AddComponent<Image>();
@@ -282,11 +289,11 @@ public static class Loader
 
         ScorePanel score = Build.Add<ScorePanel>("ScorePanel", t);
         score.silverContainer = Build.Obj("Silver", score.transform);
-        score.silverText = Label("Text", score.silverContainer.transform);
+        score.silverText = Label("SilverScore", score.silverContainer.transform);
         score.timeContainer = Build.Obj("Time", score.transform);
-        score.timeText = Label("Text", score.timeContainer.transform);
+        score.timeText = Label("TimeScore", score.timeContainer.transform);
         score.scoreContainer = Build.Obj("Score", score.transform);
-        score.scoreText = Label("Text", score.scoreContainer.transform);
+        score.scoreText = Label("ScoreText", score.scoreContainer.transform);
         score.silverContainer.SetActive(false);
         score.timeContainer.SetActive(false);
         score.scoreContainer.SetActive(false);

@@ -5,12 +5,14 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The start: registers the scenes, opens the Loader and runs the game from typed commands.
 public static class Game
 {
     public static readonly string[] Scenes = { "Loader", "Home", "Between", "Level1", "Level2", "Level3", "Level4", "Boss" };
     static readonly string[] buttons = { "Jump", "Ability", "Interact", "Pause" };
+    static readonly string[] keys = { "UpArrow", "DownArrow" };
     static readonly string[] axes = { "Horizontal", "LookHorizontal", "LookVertical", "Mouse X", "Mouse Y" };
 
     public static string Scene = "";
@@ -68,9 +70,12 @@ public static class Game
                     return "";
                 case "press":
                 case "release":
-                    if (!buttons.Contains(rest))
-                        return "unknown button: " + rest + " (" + string.Join(", ", buttons) + ")";
-                    Input.SetButton(rest, w[0] == "press");
+                    if (keys.Contains(rest))
+                        Input.SetKey(Enum.Parse<KeyCode>(rest), w[0] == "press");
+                    else if (!buttons.Contains(rest))
+                        return "unknown button: " + rest + " (" + string.Join(", ", buttons.Concat(keys)) + ")";
+                    else
+                        Input.SetButton(rest, w[0] == "press");
                     return "";
                 case "axis":
                     string axis = string.Join(" ", w.Skip(1).Take(w.Length - 2));
@@ -207,9 +212,14 @@ public static class Game
         void list(Transform t, int depth)
         {
             bool shown = filter == "" ? depth == 0 : t.name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
+            // What the screen would show: a Text's text, an Image's fill.
+            Text text = t.GetComponent<Text>();
+            Image image = t.GetComponent<Image>();
             if (shown)
                 sb.AppendLine(t.name + " " + V(t.position) + (t.gameObject.activeInHierarchy ? "" : " inactive")
-                    + (filter == "" && t.childCount > 0 ? " +" + t.childCount + " children" : ""));
+                    + (filter == "" && t.childCount > 0 ? " +" + t.childCount + " children" : "")
+                    + (text ? " text \"" + text.text + "\"" : "")
+                    + (image ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
             if (filter != "")
                 foreach (Transform c in t)
                     list(c, depth + 1);

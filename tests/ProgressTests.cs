@@ -177,8 +177,9 @@ public class ProgressTests : GameTest
         Assert.Equal("Level2", AreaController.Main.currentArea.areaName);
         Assert.Equal(Crumb.Main.stats.stamina.max, Crumb.Main.stats.stamina.min); // refilled in Between
         Assert.Equal(silver + 4, PlayerSilver.Main.amount); // Investment pays 2 a level
-        Assert.Equal(AreaDefaults.Main.cameraBackgroundColor, CameraController.Main.mainCamera.backgroundColor);
-        Assert.InRange(Crumb.Main.transform.position.x, -130, -126); // AreaDefaults start
+        // A level has no AreaDefaults: AreaController starts a climbing player at the bottom.
+        Assert.False(AreaDefaults.Main);
+        Assert.InRange(Crumb.Main.transform.position.x, -130, -126);
         // Level1's offers are gone from the area's lists.
         Assert.All(AreaKnowledge.Main.knowledgeObjectsInScene, k => Assert.True(k));
         // Falling, the bottom exit leads back down, to the top of Level1.

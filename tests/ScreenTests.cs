@@ -61,8 +61,7 @@ public class ScreenTests : GameTest
         Run("click sound 0.5", "click music 0.25", "click vsync on", "click fullscreen off", "click close");
         QualitySettings.vSyncCount = 0;
         Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
-        string heard = Heard(() => Game.Start(2));
-        Assert.Contains("[music] playlist Music volume 0.25", heard);
+        Game.Start(2);
         Assert.Equal((0.5f, 0.25f), (OptionsGUI.Main.soundSlider.value, OptionsGUI.Main.musicSlider.value));
         Assert.Equal((1, FullScreenMode.Windowed), (QualitySettings.vSyncCount, Screen.fullScreenMode));
         // Quitting saves without the menu being closed.

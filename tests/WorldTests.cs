@@ -255,6 +255,17 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void AnEnemyOnThePlayersHeadDoesNotPinItButStillTouchesIt()
+    {
+        Object.Instantiate(Levels.EnemyPrefab(), crumb.transform.position + new Vector3(0, 30), Quaternion.identity);
+        Run("aim -128 400", "frames 5");
+        Assert.Equal(4, crumb.stats.health.min);
+        crumb.stats.invincible = true;
+        Run("frames 30", "press Jump", "frames 20", "release Jump");
+        Assert.True(crumb.transform.position.y > 100);
+    }
+
+    [Fact]
     public void BossHitsRetaliatesDiesAndTheThroneEndsTheRunWithAScore()
     {
         ClearSteamAccount();

@@ -45,7 +45,7 @@ namespace DarkTonic.MasterAudio
         public static void StartPlaylist(string playlistName)
         {
             playlist = playlistName;
-            Debug.Log($"[music] playlist {playlist} volume {playlistVolume:0.##}");
+            Debug.Log($"[music] playlist {playlist} volume {playlistVolume * PlaylistMasterVolume:0.##}");
         }
 
         // Callers fade in 0 seconds: the new volume holds at once.

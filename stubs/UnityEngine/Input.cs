@@ -11,7 +11,14 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), wasKeys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
-        public static Vector3 mousePosition { get; set; }
+        static Vector3 mouse;
+        // A confined cursor stays within the screen.
+        public static Vector3 mousePosition
+        {
+            get => Cursor.lockState != CursorLockMode.Confined ? mouse
+                : new Vector3(Mathf.Clamp(mouse.x, 0, Screen.width), Mathf.Clamp(mouse.y, 0, Screen.height), mouse.z);
+            set => mouse = value;
+        }
         public static bool anyKeyDown => down.Count > 0 || keysDown.Count > 0;
 
         /// Stand-in only: the start sets axes, buttons and keys between frames.

@@ -129,7 +129,8 @@ namespace UnityEngine
         public Vector2 point, normal;
         public float distance, fraction;
         public Collider2D collider;
-        public Transform transform => collider ? collider.transform : null;
+        // The body's transform when the collider has one, as in Unity.
+        public Transform transform => rigidbody ? rigidbody.transform : collider ? collider.transform : null;
         public Rigidbody2D rigidbody => collider ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }

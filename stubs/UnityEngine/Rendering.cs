@@ -181,11 +181,16 @@ namespace UnityEngine
         [System.NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         static readonly List<(string parameter, float delay, string method)> events = new List<(string, float, string)>();
+        static readonly Dictionary<string, float> loops = new Dictionary<string, float>();
+        /// Stand-in only: the looping state this animator plays from the start (its default state).
+        public string defaultState;
         static readonly List<(Animator anim, string parameter, string method, double due)> due = new List<(Animator, string, string, double)>();
 
         /// Stand-in only: when the trigger `parameter` is set, or the bool `parameter` set true,
         /// `method` is sent to the Animator's object `delay` seconds (scaled) later.
         public static void RegisterEvent(string parameter, float delay, string method) => events.Add((parameter, delay, method));
+        /// Stand-in only: the state `parameter` starts over every `length` seconds, its events with it.
+        public static void RegisterLoop(string parameter, float length) => loops[parameter] = length;
 
         public void SetBool(string name, bool v)
         {
@@ -206,6 +211,8 @@ namespace UnityEngine
             if (!isActiveAndEnabled || speed <= 0) return;
             foreach (var e in events)
                 if (e.parameter == parameter) due.Add((this, parameter, e.method, Time.timeD + e.delay / speed));
+            // A loop's end: no message, and the state starts over once nothing of it is pending.
+            if (loops.TryGetValue(parameter, out float length)) due.Add((this, parameter, null, Time.timeD + length / speed));
         }
 
         internal static void RunEvents()
@@ -213,7 +220,11 @@ namespace UnityEngine
             var ready = due.FindAll(d => !d.anim.destroyed && d.due <= Time.timeD + 1e-9);
             due.RemoveAll(d => d.anim.destroyed || d.due <= Time.timeD + 1e-9);
             foreach (var d in ready)
-                if (d.anim.isActiveAndEnabled) d.anim.gameObject.SendMessage(d.method, null, SendMessageOptions.DontRequireReceiver);
+                if (d.method != null && d.anim.isActiveAndEnabled) d.anim.gameObject.SendMessage(d.method, null, SendMessageOptions.DontRequireReceiver);
+            if (loops.Count == 0) return;
+            foreach (Animator a in Object.FindObjectsOfType<Animator>())
+                if (a.defaultState != null && loops.ContainsKey(a.defaultState) && !due.Exists(d => d.anim == (object)a && d.parameter == a.defaultState))
+                    a.Fire(a.defaultState);
         }
     }
 }
