@@ -375,4 +375,16 @@ public class WorldTests : GameTest
         }
         Assert.All(areas, a => Assert.True(Achieved(a), a));
     }
+
+    [Fact]
+    public void StandingOnTheBottomExitAsTheBossDiesLeadsOnThroughBetween()
+    {
+        Run("load Boss", "frames 10");
+        place(256, 12);
+        Frames(30);
+        // The solid exit turns into a trigger under the player: that is an Enter.
+        All<Boss>()[0].takeHit(5, 0, Vector2.zero, true);
+        Frames(100);
+        Assert.Equal(("Level4", "Level4"), (Game.Scene, AreaController.Main.currentArea.areaName));
+    }
 }

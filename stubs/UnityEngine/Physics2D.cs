@@ -294,7 +294,8 @@ namespace UnityEngine
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!a.near(b, trigger ? 0 : 2 * Skin)) continue;
                     if (!trigger && a.rb?.bodyType != RigidbodyType2D.Dynamic && b.rb?.bodyType != RigidbodyType2D.Dynamic) continue;
-                    long k = key(a.c, b.c);
+                    // Phases are kept per pair and kind: a solid contact turning trigger exits and then enters.
+                    long k = key(a.c, b.c) << 1 | (trigger ? 1L : 0);
                     if (skip(a.c, b.c)) continue;
                     var pair = now[k] = new Pair { a = a.c, b = b.c, ra = a.rb, rb = b.rb, trigger = trigger };
                     string phase = touching.ContainsKey(k) ? "Stay2D" : "Enter2D";
