@@ -183,10 +183,14 @@ namespace UnityEngine
         }
         class Pair { public Collider2D a, b; public Rigidbody2D ra, rb; public bool trigger; }
         static readonly List<Shape> none = new List<Shape>();
+        // Bodies stopped this step against a moving body, which carries them along the blocked axis.
+        static readonly Dictionary<Rigidbody2D, List<(Rigidbody2D rb, List<Shape> mine, int axis)>> riders = new(ReferenceEqualityComparer.Instance);
+        static int carrying;
 
         public static void Simulate(float dt)
         {
             foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.step(dt);
+            riders.Clear();
             var shapes = new List<Shape>();
             var byBody = new Dictionary<Rigidbody2D, List<Shape>>(ReferenceEqualityComparer.Instance);
             foreach (Collider2D c in live())
@@ -231,20 +235,25 @@ namespace UnityEngine
                     float d = delta[axis], allowed = d;
                     if (d == 0) continue;
                     int other = 1 - axis;
+                    Shape by = null;
                     foreach (Shape o in own)
                         foreach (Shape so in solid)
                         {
                             if (!o.near(so, -Skin, other) || skip(o.c, so.c)) continue;
+                            float was = allowed;
                             if (d > 0 && so.lo[axis] >= o.hi[axis] - Skin) allowed = Mathf.Min(allowed, Mathf.Max(0, so.lo[axis] - o.hi[axis]));
                             if (d < 0 && so.hi[axis] <= o.lo[axis] + Skin) allowed = Mathf.Max(allowed, Mathf.Min(0, so.hi[axis] - o.lo[axis]));
+                            if (allowed != was) by = so;
                         }
                     if (allowed != d)
                     {
-                        // Stopped: the normal speed goes; Unity's default friction (0.4) brakes the other axis.
+                        // Stopped: the normal speed becomes that of what stopped it, and a body that stopped it carries it
+                        // if it moves later this step. Unity's default friction (0.4) brakes the other axis.
                         Vector2 v = rb.velocity;
                         v[other] = Mathf.MoveTowards(v[other], 0, Friction * Mathf.Abs(v[axis]));
-                        v[axis] = 0;
+                        v[axis] = by.rb ? by.rb.velocity[axis] : 0;
                         rb.velocity = v;
+                        if (by.rb) { if (!riders.TryGetValue(by.rb, out var rs)) riders[by.rb] = rs = new(); rs.Add((rb, mine, axis)); }
                     }
                     move(rb, mine, axis, allowed);
                 }
@@ -253,7 +262,7 @@ namespace UnityEngine
             contacts(shapes);
         }
 
-        // Moves the body's transform (its children follow) and its boxes.
+        // Moves the body's transform (its children follow) and its boxes, and the bodies it carries on that axis.
         static void move(Rigidbody2D rb, List<Shape> mine, int axis, float d)
         {
             if (d == 0) return;
@@ -261,6 +270,10 @@ namespace UnityEngine
             p[axis] += d;
             rb.transform.position = p;
             foreach (Shape m in mine) m.shift(axis, d);
+            if (carrying > 8 || !riders.TryGetValue(rb, out var rs)) return; // a cap: bodies pressed on each other could carry each other round
+            carrying++;
+            foreach (var r in rs) if (r.axis == axis) move(r.rb, r.mine, axis, d);
+            carrying--;
         }
 
         // Pushes a dynamic body out of solid boxes it already overlaps, along the shallower axis.
