@@ -205,7 +205,8 @@ public static class Loader
         ball.layer = Layer("Player");
         pc.ricochetTeleport.teleportBallPrefab = ball.AddComponent<TeleportBall>();
         pc.ricochetTeleport.teleportBallPrefab.rB = Build.Body(ball, 20);
-        Build.Circle(ball, 4);
+        // A bouncy material makes it ricochet off walls.
+        Build.Circle(ball, 4).sharedMaterial = new PhysicsMaterial2D { bounciness = 0.8f };
         Build.Sprite(ball);
         pc.burstGun = Ability<BurstGun>(c, "Burst Gun", "Hold to charge, release for a burst.", 6);
 

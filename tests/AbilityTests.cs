@@ -247,4 +247,15 @@ public class AbilityTests : GameTest
         Run("release Ability", "frames 60");
         Assert.True(P.freeToMove());
     }
+
+    [Fact]
+    public void RicochetBallBouncesOffAWall()
+    {
+        // Thrown at the left wall (its face at x -512), the ball comes back off it.
+        Take(P.ricochetTeleport, new Vector2(-428, 112));
+        Tap();
+        Frames(65);
+        TeleportBall ball = Assert.Single(Object.FindObjectsOfType<TeleportBall>());
+        Assert.True(ball.rB.velocity.x > 200 && ball.transform.position.x > -500);
+    }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity (UnityEngine): plain 2D physics (Rigidbody2D, colliders as axis-aligned boxes, Physics2D
-// step and queries, collision/trigger messages, the layer collision matrix) and the 3D Rigidbody the wheel example spins.
+// Stand-in for Unity (UnityEngine): plain 2D physics (Rigidbody2D, colliders as axis-aligned boxes with a
+// PhysicsMaterial2D's bounciness, Physics2D step and queries, collision/trigger messages, the layer collision matrix)
+// and the 3D Rigidbody the wheel example spins.
 using System;
 using System.Collections.Generic;
 
@@ -77,6 +78,7 @@ namespace UnityEngine
         internal readonly int id = ++nextId;
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         protected virtual Vector2 localSize => Vector2.one;
 
@@ -94,6 +96,8 @@ namespace UnityEngine
             }
         }
     }
+
+    public class PhysicsMaterial2D : Object { public float bounciness; }
 
     public class BoxCollider2D : Collider2D
     {
@@ -140,7 +144,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers = true;
-        const float Skin = 0.01f, Friction = 0.4f;
+        const float Skin = 0.01f, Friction = 0.4f, BounceThreshold = 1f;
         static readonly HashSet<long> ignored = new HashSet<long>();
         static Dictionary<long, Pair> touching = new Dictionary<long, Pair>();
 
@@ -235,7 +239,7 @@ namespace UnityEngine
                     float d = delta[axis], allowed = d;
                     if (d == 0) continue;
                     int other = 1 - axis;
-                    Shape by = null;
+                    Shape by = null, at = null;
                     foreach (Shape o in own)
                         foreach (Shape so in solid)
                         {
@@ -243,15 +247,17 @@ namespace UnityEngine
                             float was = allowed;
                             if (d > 0 && so.lo[axis] >= o.hi[axis] - Skin) allowed = Mathf.Min(allowed, Mathf.Max(0, so.lo[axis] - o.hi[axis]));
                             if (d < 0 && so.hi[axis] <= o.lo[axis] + Skin) allowed = Mathf.Max(allowed, Mathf.Min(0, so.hi[axis] - o.lo[axis]));
-                            if (allowed != was) by = so;
+                            if (allowed != was) (by, at) = (so, o);
                         }
                     if (allowed != d)
                     {
-                        // Stopped: the normal speed becomes that of what stopped it, and a body that stopped it carries it
-                        // if it moves later this step. Unity's default friction (0.4) brakes the other axis.
+                        // Stopped: the normal speed becomes that of what stopped it, the speed into it reflected by the
+                        // larger bounciness (Unity's mix) past Unity's bounce threshold (1); a body that stopped it carries
+                        // it if it moves later this step. Unity's default friction (0.4) brakes the other axis.
                         Vector2 v = rb.velocity;
+                        float vb = by.rb ? by.rb.velocity[axis] : 0, bounce = Mathf.Max(at.c.sharedMaterial?.bounciness ?? 0, by.c.sharedMaterial?.bounciness ?? 0);
                         v[other] = Mathf.MoveTowards(v[other], 0, Friction * Mathf.Abs(v[axis]));
-                        v[axis] = by.rb ? by.rb.velocity[axis] : 0;
+                        v[axis] = vb - (Mathf.Abs(v[axis] - vb) > BounceThreshold ? bounce : 0) * (v[axis] - vb);
                         rb.velocity = v;
                         if (by.rb) { if (!riders.TryGetValue(by.rb, out var rs)) riders[by.rb] = rs = new(); rs.Add((rb, mine, axis)); }
                     }
