@@ -174,8 +174,8 @@ class SteamStatsAndAchievements : MonoBehaviour {
             }
          }
 
-      // Set by UnlockAchievement and kept true while StoreStats returns false, so a failed store
-      // is retried every frame.
+      // Set by UnlockAchievement and EndGame, and kept true while StoreStats returns false, so a
+      // failed store is retried every frame.
       if (m_bStoreStats) {
          // The stat name must match the one registered for the app and read back in
          // OnUserStatsReceived.
