@@ -212,14 +212,12 @@ public static class Game
         void list(Transform t, int depth)
         {
             bool shown = filter == "" ? depth == 0 : t.name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
-            // What the screen would show: a Text's text, an Image's fill.
-            Text text = t.GetComponent<Text>();
-            Image image = t.GetComponent<Image>();
+            // With what the screen would show: a Text's text, an Image's fill.
             if (shown)
                 sb.AppendLine(t.name + " " + V(t.position) + (t.gameObject.activeInHierarchy ? "" : " inactive")
                     + (filter == "" && t.childCount > 0 ? " +" + t.childCount + " children" : "")
-                    + (text ? " text \"" + text.text + "\"" : "")
-                    + (image ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+                    + (t.GetComponent<Text>() is Text text && text ? " text \"" + text.text + "\"" : "")
+                    + (t.GetComponent<Image>() is Image image && image ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
             if (filter != "")
                 foreach (Transform c in t)
                     list(c, depth + 1);
