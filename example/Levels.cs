@@ -173,7 +173,8 @@ public static class Levels
         Build.Add<AreaDefaults>("AreaDefaults").cameraBackgroundColor = new Color(0.2f, 0.2f, 0.8f);
         Walls(4, 0);
         Ground();
-        Exit(new Vector2(0, 1552), 1024, 32, false);
+        // The room is left by its floor once the boss is dead, or by the throne: its ceiling is a plain block.
+        Build.Block("Ceiling", null, new Vector2(0, 1552), 1024, 32, "BlockEnemyBlockChunk");
 
         FallingStarSpawner stars = Build.Add<FallingStarSpawner>("FallingStarSpawner");
         stars.fallingStarPrefab = FallingStar();

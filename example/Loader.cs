@@ -104,11 +104,20 @@ public static class Loader
         c.sendCollisionMessages = true;
     }
 
-    // A prefab with a particle system on its root.
-    static GameObject Effect(string name)
+    // A prefab with a one-shot particle system on its root; an instantiated one (not pooled) plays on its
+    // own and is removed once done.
+    static GameObject Effect(string name, bool instantiated = false)
     {
         GameObject go = Build.Prefab(name);
-        go.AddComponent<ParticleSystem>();
+        var main = go.AddComponent<ParticleSystem>().main;
+        main.loop = false;
+        main.duration = 0.5f;
+        main.startLifetime = 0.5f;
+        if (instantiated)
+        {
+            main.playOnAwake = true;
+            main.stopAction = ParticleSystemStopAction.Destroy;
+        }
         return go;
     }
 
@@ -468,14 +477,14 @@ public static class Loader
         colors.badWallSide = Color.red;
 
         EffectPrefabs e = Keep("EffectPrefabs").AddComponent<EffectPrefabs>();
-        e.airDustParticle = Effect("AirDust");
-        e.dirtPoofs.Add(Effect("DirtPoof"));
-        e.healthUpGUIPS = Effect("HealthUp");
-        e.staminaUpGUIPS = Effect("StaminaUp");
-        e.hitSplatter2 = Effect("HitSplatter");
-        e.playerDeathSplatter = Effect("PlayerDeathSplatter");
-        e.rocketBlast = Effect("RocketBlast");
-        e.sparkle = Effect("Sparkle");
+        e.airDustParticle = Effect("AirDust", true);
+        e.dirtPoofs.Add(Effect("DirtPoof", true));
+        e.healthUpGUIPS = Effect("HealthUp", true);
+        e.staminaUpGUIPS = Effect("StaminaUp", true);
+        e.hitSplatter2 = Effect("HitSplatter", true);
+        e.playerDeathSplatter = Effect("PlayerDeathSplatter", true);
+        e.rocketBlast = Effect("RocketBlast", true);
+        e.sparkle = Effect("Sparkle", true);
 
         Keep("HazardPrefabs").AddComponent<HazardPrefabs>().thorns = Levels.Thorns();
 

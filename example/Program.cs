@@ -195,10 +195,10 @@ public static class Game
 
     static string Objects(string filter)
     {
-        // Every live object, inactive ones too, reached from the active ones' hierarchies.
+        // Every live object, inactive ones too.
         var seen = new HashSet<Transform>();
         var roots = new List<Transform>();
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>(true))
         {
             if (t.gameObject.transform != t)
                 continue;
@@ -212,12 +212,15 @@ public static class Game
         void list(Transform t, int depth)
         {
             bool shown = filter == "" ? depth == 0 : t.name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
-            // With what the screen would show: a Text's text, an Image's fill.
+            // With what the screen would show: a turn, a Text's text, an Image's fill, a colour other than white.
+            Color? color = t.GetComponent<SpriteRenderer>() is SpriteRenderer sr && sr ? sr.color : t.GetComponent<Image>() is Image im && im ? im.color : null;
             if (shown)
                 sb.AppendLine(t.name + " " + V(t.position) + (t.gameObject.activeInHierarchy ? "" : " inactive")
                     + (filter == "" && t.childCount > 0 ? " +" + t.childCount + " children" : "")
+                    + (t.eulerAngles != Vector3.zero ? " rotation (" + string.Join(", ", new[] { t.eulerAngles.x, t.eulerAngles.y, t.eulerAngles.z }.Select(a => a.ToString("0.#", CultureInfo.InvariantCulture))) + ")" : "")
                     + (t.GetComponent<Text>() is Text text && text ? " text \"" + text.text + "\"" : "")
-                    + (t.GetComponent<Image>() is Image image && image ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+                    + (t.GetComponent<Image>() is Image image && image ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "")
+                    + (color.HasValue && color != Color.white ? " color " + color : ""));
             if (filter != "")
                 foreach (Transform c in t)
                     list(c, depth + 1);

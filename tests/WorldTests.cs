@@ -285,7 +285,7 @@ public class WorldTests : GameTest
         Frames(130);
         boss.takeHit(4, 0, boss.transform.position, true);
         Assert.True(boss.dead && LoopController.Main.falling);
-        Frames(90);
+        Frames(100);
         Assert.True(boss.victoryThrone.activeSelf && !boss.thorns.activeSelf && !boss.gameObject.activeSelf);
         // 2 s on the throne win; the score shows and is uploaded.
         crumb.stats.health.min = 5;
@@ -386,5 +386,58 @@ public class WorldTests : GameTest
         All<Boss>()[0].takeHit(5, 0, Vector2.zero, true);
         Frames(100);
         Assert.Equal(("Level4", "Level4"), (Game.Scene, AreaController.Main.currentArea.areaName));
+    }
+
+    [Fact]
+    public void BodiesThatMeetShareTheirSpeedAndOnlyWhatRestsOnABodyRidesIt()
+    {
+        Run("load Level1", "frames 40");
+        Calm();
+        // Jumping into a rising chunk from below, the player is not carried up: it drops back and can jump again.
+        Chunk chunk = PoolController.SpawnRandom("Chunk", new Vector2(-128, 90)).GetComponent<Chunk>();
+        chunk.rB.velocity = new Vector2(0, 40);
+        Run("aim -128 400", "press Jump", "frames 20", "release Jump", "frames 60");
+        Assert.True(crumb.grounded && crumb.transform.position.y < 13, "drops back");
+        Run("press Jump", "frames 10", "release Jump");
+        Assert.True(crumb.transform.position.y > 30, "jumps again");
+        // A coin resting on a falling chunk rides it: one Coins line.
+        chunk.transform.position = new Vector2(0, 600);
+        chunk.rB.velocity = new Vector2(0, -30);
+        Object.Instantiate(ObjectPrefabs.Main.pieceOfSilver, new Vector2(0, 640), Quaternion.identity);
+        Assert.Single(Printed(() => Frames(120)).Split('\n'), l => l.Contains("Coins"));
+        // A dead enemy's coins, spawned inside its body, leave without lifting it.
+        Enemy enemy = SpawnAt(384, 160).enemy;
+        enemy.takeHit(2, 0, enemy.transform.position, false);
+        float y = enemy.transform.position.y;
+        Frames(25);
+        Assert.InRange(enemy.transform.position.y, y - 10, y + 2);
+    }
+
+    [Fact]
+    public void TheFallingSkyAndSmearCampaignCoinsHitAnEnemyThroughItsBody()
+    {
+        Frames(1); // Home's Start resets the loop state
+        LoopController.Main.falling = true;
+        Run("load Level2", "frames 10");
+        Calm();
+        place(-128, 12);
+        Enemy enemy = Object.Instantiate(Levels.EnemyPrefab(), new Vector2(0, 4280), Quaternion.identity);
+        Assert.Contains("EnemyHit", Printed(() => Frames(30)));
+        Assert.True(enemy.stats.health.min < enemy.stats.health.max);
+        // A coin falling on an enemy with SmearCampaign hits it.
+        PlayerKnowledge.Main.knowledgeDict[Knowledge.Name.SmearCampaign].quantity = 1;
+        enemy = Object.Instantiate(Levels.EnemyPrefab(), new Vector2(-300, 300), Quaternion.identity);
+        Object.Instantiate(ObjectPrefabs.Main.pieceOfSilver, new Vector2(-300, 340), Quaternion.identity);
+        Frames(30);
+        Assert.True(enemy.stats.health.min < enemy.stats.health.max);
+    }
+
+    [Fact]
+    public void TheBossRoomsCeilingIsNoWayOut()
+    {
+        Run("load Boss", "frames 10");
+        place(-128, 1400, 1500);
+        Frames(60);
+        Assert.True(Game.Scene == "Boss" && crumb.transform.position.y < 1536);
     }
 }

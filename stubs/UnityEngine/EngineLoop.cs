@@ -76,7 +76,7 @@ namespace UnityEngine
                 Resume(3);
                 Time.inFixed = false;
             }
-            ParticleSystem.RunCollisions();
+            ParticleSystem.RunFrame();
             Broadcast("Update");
             Resume(0);
             Broadcast("LateUpdate");

@@ -39,14 +39,14 @@ namespace UnityEngine
         }
 
         // ---- Find ----
-        // Components (or GameObjects) on live, active objects, enabled or not.
-        public static T[] FindObjectsOfType<T>() where T : Object
+        // Components (or GameObjects) on live objects, active ones unless includeInactive, enabled or not.
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             var list = new List<T>();
             bool wantGo = typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object);
             foreach (GameObject go in EngineLoop.objects)
             {
-                if (go.destroyed || !go.IsLive || !go.activeInHierarchy) continue;
+                if (go.destroyed || !go.IsLive || !includeInactive && !go.activeInHierarchy) continue;
                 if (wantGo && go is T g) list.Add(g);
                 foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
             }

@@ -124,8 +124,9 @@ namespace UnityEngine
         public Rigidbody2D rigidbody, otherRigidbody;
         public Vector2 relativeVelocity;
         public ContactPoint2D[] contacts = new ContactPoint2D[0];
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
+        // The body's object when the collider has one, as in Unity.
+        public GameObject gameObject => rigidbody ? rigidbody.gameObject : collider.gameObject;
+        public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit2D
@@ -187,7 +188,7 @@ namespace UnityEngine
         }
         class Pair { public Collider2D a, b; public Rigidbody2D ra, rb; public bool trigger; }
         static readonly List<Shape> none = new List<Shape>();
-        // Bodies stopped this step against a moving body, which carries them along the blocked axis.
+        // Bodies stopped this step moving down onto a body, which carries them if it moves later this step.
         static readonly Dictionary<Rigidbody2D, List<(Rigidbody2D rb, List<Shape> mine, int axis)>> riders = new(ReferenceEqualityComparer.Instance);
         static int carrying;
 
@@ -251,15 +252,27 @@ namespace UnityEngine
                         }
                     if (allowed != d)
                     {
-                        // Stopped: the normal speed becomes that of what stopped it, the speed into it reflected by the
-                        // larger bounciness (Unity's mix) past Unity's bounce threshold (1); a body that stopped it carries
-                        // it if it moves later this step. Unity's default friction (0.4) brakes the other axis.
+                        // Stopped: a static or kinematic body keeps its speed and this one takes it; two dynamic
+                        // bodies share the normal speed by mass. The speed into it is reflected by the larger
+                        // bounciness (Unity's mix) past Unity's bounce threshold (1). Only a body that stopped moving
+                        // down onto a body rides it (carried if that moves later this step). Unity's default
+                        // friction (0.4) brakes the other axis.
                         Vector2 v = rb.velocity;
-                        float vb = by.rb ? by.rb.velocity[axis] : 0, bounce = Mathf.Max(at.c.sharedMaterial?.bounciness ?? 0, by.c.sharedMaterial?.bounciness ?? 0);
+                        Rigidbody2D ob = by.rb;
+                        float vb = ob ? ob.velocity[axis] : 0, rel = v[axis] - vb;
+                        float bounce = Mathf.Abs(rel) > BounceThreshold ? Mathf.Max(at.c.sharedMaterial?.bounciness ?? 0, by.c.sharedMaterial?.bounciness ?? 0) : 0;
                         v[other] = Mathf.MoveTowards(v[other], 0, Friction * Mathf.Abs(v[axis]));
-                        v[axis] = vb - (Mathf.Abs(v[axis] - vb) > BounceThreshold ? bounce : 0) * (v[axis] - vb);
+                        if (ob?.bodyType != RigidbodyType2D.Dynamic) v[axis] = vb - bounce * rel;
+                        else if (rel * d > 0)
+                        {
+                            float share = ob.mass / (rb.mass + ob.mass);
+                            Vector2 w = ob.velocity;
+                            w[axis] += (1 + bounce) * rel * (1 - share);
+                            ob.velocity = w;
+                            v[axis] -= (1 + bounce) * rel * share;
+                        }
                         rb.velocity = v;
-                        if (by.rb) { if (!riders.TryGetValue(by.rb, out var rs)) riders[by.rb] = rs = new(); rs.Add((rb, mine, axis)); }
+                        if (ob && axis == 1 && d < 0) { if (!riders.TryGetValue(ob, out var rs)) riders[ob] = rs = new(); rs.Add((rb, mine, axis)); }
                     }
                     move(rb, mine, axis, allowed);
                 }
@@ -282,13 +295,14 @@ namespace UnityEngine
             carrying--;
         }
 
-        // Pushes a dynamic body out of solid boxes it already overlaps, along the shallower axis.
+        // Pushes a dynamic body out of static or kinematic boxes it already overlaps, along the shallower axis. Two
+        // dynamic bodies that overlap (a coin spawned inside a body) part by their own motion: neither stops the other.
         static void depenetrate(Rigidbody2D rb, List<Shape> mine, List<Shape> own, List<Shape> solid)
         {
             foreach (Shape o in own)
                 foreach (Shape so in solid)
                 {
-                    if (!o.near(so, -Skin) || skip(o.c, so.c)) continue;
+                    if (!o.near(so, -Skin) || skip(o.c, so.c) || so.rb?.bodyType == RigidbodyType2D.Dynamic) continue;
                     float px = Mathf.Min(o.hi[0] - so.lo[0], so.hi[0] - o.lo[0]);
                     float py = Mathf.Min(o.hi[1] - so.lo[1], so.hi[1] - o.lo[1]);
                     int axis = px < py ? 0 : 1;

@@ -83,6 +83,7 @@ namespace UnityEngine
             public float duration { get => ps.duration; set => ps.duration = value; }
             public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
             public ParticleSystemStopAction stopAction { get => ps.stopAction; set => ps.stopAction = value; }
+            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
         }
         public struct EmissionModule
         {
@@ -115,12 +116,13 @@ namespace UnityEngine
             public LayerMask collidesWith { get => ps.collidesWith; set => ps.collidesWith = value; }
         }
 
-        public bool loop = true, emissionEnabled = true, trailsEnabled, collisionEnabled, sendCollisionMessages;
+        // Stand-in only: playOnAwake is off unless set (Unity's default is on).
+        public bool loop = true, playOnAwake, emissionEnabled = true, trailsEnabled, collisionEnabled, sendCollisionMessages;
         public int collidesWith = -1;
         public float duration = 5f, shapeRadius = 1f;
         public MinMaxCurve startLifetime = new MinMaxCurve(5f), rate = new MinMaxCurve(10f);
         public ParticleSystemStopAction stopAction;
-        [System.NonSerialized] bool playing;
+        [System.NonSerialized] bool playing, awoken;
         [System.NonSerialized] double playTime, stopTime = double.NegativeInfinity;
 
         public MainModule main => new MainModule(this);
@@ -129,10 +131,19 @@ namespace UnityEngine
         public TrailModule trails => new TrailModule(this);
         public CollisionModule collision => new CollisionModule(this);
 
-        internal static void RunCollisions()
+        // Once a frame: a system set to play on awake starts with its object, a finished non-looping one does its
+        // stopAction, and one with collision messages sends them.
+        internal static void RunFrame()
         {
             foreach (ParticleSystem ps in FindObjectsOfType<ParticleSystem>())
             {
+                if (ps.playOnAwake && !ps.awoken) { ps.awoken = true; ps.Play(); }
+                if (ps.playing && !ps.isPlaying)
+                {
+                    ps.Stop();
+                    if (ps.stopAction == ParticleSystemStopAction.Destroy) Destroy(ps.gameObject);
+                    else if (ps.stopAction == ParticleSystemStopAction.Disable) ps.gameObject.SetActive(false);
+                }
                 if (!ps.collisionEnabled || !ps.sendCollisionMessages || ps.particleCount == 0) continue;
                 foreach (Collider2D c in Physics2D.OverlapCircleAll(ps.transform.position, ps.shapeRadius, ps.collidesWith))
                 {
@@ -182,7 +193,7 @@ namespace UnityEngine
 
         static readonly List<(string parameter, float delay, string method)> events = new List<(string, float, string)>();
         static readonly Dictionary<string, float> loops = new Dictionary<string, float>();
-        /// Stand-in only: the looping state this animator plays from the start (its default state).
+        /// Stand-in only: the looping state this animator plays from the start (its default state) until a trigger.
         public string defaultState;
         static readonly List<(Animator anim, string parameter, string method, double due)> due = new List<(Animator, string, string, double)>();
 
@@ -202,7 +213,16 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float v) => floats[name] = v;
-        public void SetTrigger(string name) => Fire(name);
+        // A trigger takes the animator out of its looping default state: the loop stops.
+        public void SetTrigger(string name)
+        {
+            if (defaultState != null && name != defaultState)
+            {
+                due.RemoveAll(d => d.anim == (object)this && d.parameter == defaultState);
+                defaultState = null;
+            }
+            Fire(name);
+        }
 
         // Setting it again restarts the animation: its pending events start over.
         void Fire(string parameter)
