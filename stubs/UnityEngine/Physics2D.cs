@@ -189,7 +189,7 @@ namespace UnityEngine
         class Pair { public Collider2D a, b; public Rigidbody2D ra, rb; public bool trigger; }
         static readonly List<Shape> none = new List<Shape>();
         // Bodies stopped this step moving down onto a body, which carries them if it moves later this step.
-        static readonly Dictionary<Rigidbody2D, List<(Rigidbody2D rb, List<Shape> mine, int axis)>> riders = new(ReferenceEqualityComparer.Instance);
+        static readonly Dictionary<Rigidbody2D, List<(Rigidbody2D rb, List<Shape> mine)>> riders = new(ReferenceEqualityComparer.Instance);
         static int carrying;
 
         public static void Simulate(float dt)
@@ -272,7 +272,7 @@ namespace UnityEngine
                             v[axis] -= (1 + bounce) * rel * share;
                         }
                         rb.velocity = v;
-                        if (ob && axis == 1 && d < 0) { if (!riders.TryGetValue(ob, out var rs)) riders[ob] = rs = new(); rs.Add((rb, mine, axis)); }
+                        if (ob && axis == 1 && d < 0) { if (!riders.TryGetValue(ob, out var rs)) riders[ob] = rs = new(); rs.Add((rb, mine)); }
                     }
                     move(rb, mine, axis, allowed);
                 }
@@ -281,7 +281,7 @@ namespace UnityEngine
             contacts(shapes);
         }
 
-        // Moves the body's transform (its children follow) and its boxes, and the bodies it carries on that axis.
+        // Moves the body's transform (its children follow) and its boxes, and, moving up or down, the bodies that ride it.
         static void move(Rigidbody2D rb, List<Shape> mine, int axis, float d)
         {
             if (d == 0) return;
@@ -289,9 +289,9 @@ namespace UnityEngine
             p[axis] += d;
             rb.transform.position = p;
             foreach (Shape m in mine) m.shift(axis, d);
-            if (carrying > 8 || !riders.TryGetValue(rb, out var rs)) return; // a cap: bodies pressed on each other could carry each other round
+            if (axis != 1 || carrying > 8 || !riders.TryGetValue(rb, out var rs)) return; // a cap: bodies pressed on each other could carry each other round
             carrying++;
-            foreach (var r in rs) if (r.axis == axis) move(r.rb, r.mine, axis, d);
+            foreach (var r in rs) move(r.rb, r.mine, axis, d);
             carrying--;
         }
 
