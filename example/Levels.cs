@@ -63,8 +63,10 @@ public static class Levels
         // Walls as high as a fall home starts (y 4096).
         Build.Block("WallL", null, new Vector2(-544, 2240), 64, 4544, "Wall");
         Build.Block("WallR", null, new Vector2(544, 2240), 64, 4544, "Wall");
+        // Closed above the walls like the Boss room, so nobody climbs out.
+        Build.Block("Ceiling", null, new Vector2(0, 4528), 1152, 32, "BlockEnemyBlockChunk");
         // Above the start, off the x = 0 column that a player falling home drops through.
-        Exit(new Vector2(-128, 224), 128, 32, false);
+        Exit(new Vector2(-128, 176), 128, 32, false);
 
         FireplaceLight fire = Build.Add<FireplaceLight>("Fireplace", null, new Vector2(256, 32));
         fire.lights = Build.Sprite(Build.Obj("Lights", fire.transform));

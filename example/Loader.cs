@@ -158,6 +158,7 @@ public static class Loader
         c.layer = Layer("Player");
         c.transform.position = new Vector2(-128, 16);
         Rigidbody2D rb = Build.Body(c, 80);
+        rb.drag = 2;
         BoxCollider2D col = Build.Box(c, 16, 24);
 
         // The sprite and animator sit on a child: Slicer turns the sprite, and the "Die" trigger's

@@ -112,7 +112,8 @@ public class PlayerController : MonoBehaviour
         Vector2 cursor = PlayerCursor.Main.transform.position;
         bool press = Input.GetButtonDown("Ability");
         bool held = Input.GetButton("Ability");
-        bool release = Input.GetButtonUp("Ability");
+        // A charge or rope still on once Ability is no longer held (let go while time stood still) ends as a release.
+        bool release = Input.GetButtonUp("Ability") || !held && (charging || ropeController.active);
 
         // Releases first, so a press and release in one frame still ends what it began.
         if (release)

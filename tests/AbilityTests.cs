@@ -71,7 +71,7 @@ public class AbilityTests : GameTest
         Assert.True(P.airdash.active);
         Frames(20);
         Assert.False(P.airdash.active);
-        Assert.InRange(Vector2.Distance(Start, Pos), 256, 300);
+        Assert.InRange(Vector2.Distance(Start, Pos), 256, 320);
         Assert.InRange(Angle(Pos - Start), 40, 50);
     }
 
@@ -102,6 +102,18 @@ public class AbilityTests : GameTest
         Assert.InRange(Vector2.Distance(Pos, Start), 60, 200);
         Assert.Equal(0, P.rocket.getCharge());
         Assert.Equal(4, Stamina);
+    }
+
+    [Fact]
+    public void LettingGoInAHitFreezeFiresTheChargeWhenTheFreezeEnds()
+    {
+        Take(P.rocket, UpRight);
+        Run("press Ability", "frames 70");
+        Crumb.Main.takeHit(1, 0, Pos + Vector2.left * 16);
+        Assert.Equal(0, Time.timeScale);
+        Run("release Ability", "frames 20");
+        Assert.True(Crumb.Main.turboing);
+        Assert.Equal(0, P.rocket.getCharge());
     }
 
     [Fact]

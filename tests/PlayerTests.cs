@@ -108,7 +108,7 @@ public class PlayerTests : GameTest
     [Fact]
     public void FallHitsKnockbackSilverInvulnerabilityDeathAndRunReset()
     {
-        place(0, 3000);
+        place(0, 1000);
         Frames(240);
         Assert.Equal(4, crumb.stats.health.min);
 

@@ -91,7 +91,7 @@ public class ScreenTests : GameTest
         pc.stoneToss.valueRange.Value = new FloatRange(0.25f, 1);
         pc.burstGun.valueRange.Value = new FloatRange(3, 6);
         // In the air, so landing does not refill the jumps.
-        Crumb.Main.transform.position = new Vector3(-128, 150);
+        Crumb.Main.transform.position = new Vector3(0, 150);
         Crumb.Main.extraJumps = new IntRange(1, 3);
         Frames(1);
         ExtraJumpsGUI jumps = Find<ExtraJumpsGUI>();

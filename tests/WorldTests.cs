@@ -262,7 +262,7 @@ public class WorldTests : GameTest
         Assert.Equal(4, crumb.stats.health.min);
         crumb.stats.invincible = true;
         Run("frames 30", "press Jump", "frames 20", "release Jump");
-        Assert.True(crumb.transform.position.y > 100);
+        Assert.True(crumb.transform.position.y > 60);
     }
 
     [Fact]
@@ -411,6 +411,23 @@ public class WorldTests : GameTest
         float y = enemy.transform.position.y;
         Frames(25);
         Assert.InRange(enemy.transform.position.y, y - 10, y + 2);
+    }
+
+    [Fact]
+    public void ThePlayerWalksOffAFallingChunkAsFarAsOnTheFloor()
+    {
+        Run("load Level1", "frames 40");
+        Calm();
+        float x = crumb.transform.position.x;
+        Run("axis Horizontal -1", "frames 60");
+        float floor = x - crumb.transform.position.x;
+        Run("axis Horizontal 0", "frames 60");
+        // Friction works on the speed relative to the chunk, not on the fall the two share.
+        Chunk chunk = PoolController.SpawnRandom("Chunk", new Vector2(0, 600)).GetComponent<Chunk>();
+        chunk.rB.velocity = new Vector2(0, -30);
+        place(0, 644, -30);
+        Run("frames 5", "axis Horizontal -1", "frames 60");
+        Assert.True(-crumb.transform.position.x > floor * 0.9f);
     }
 
     [Fact]

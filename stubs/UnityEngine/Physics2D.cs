@@ -256,12 +256,12 @@ namespace UnityEngine
                         // bodies share the normal speed by mass. The speed into it is reflected by the larger
                         // bounciness (Unity's mix) past Unity's bounce threshold (1). Only a body that stopped moving
                         // down onto a body rides it (carried if that moves later this step). Unity's default
-                        // friction (0.4) brakes the other axis.
+                        // friction (0.4) brakes the other axis toward the other body's speed, by 0.4 of the normal
+                        // speed the contact took away.
                         Vector2 v = rb.velocity;
                         Rigidbody2D ob = by.rb;
                         float vb = ob ? ob.velocity[axis] : 0, rel = v[axis] - vb;
                         float bounce = Mathf.Abs(rel) > BounceThreshold ? Mathf.Max(at.c.sharedMaterial?.bounciness ?? 0, by.c.sharedMaterial?.bounciness ?? 0) : 0;
-                        v[other] = Mathf.MoveTowards(v[other], 0, Friction * Mathf.Abs(v[axis]));
                         if (ob?.bodyType != RigidbodyType2D.Dynamic) v[axis] = vb - bounce * rel;
                         else if (rel * d > 0)
                         {
@@ -271,6 +271,7 @@ namespace UnityEngine
                             ob.velocity = w;
                             v[axis] -= (1 + bounce) * rel * share;
                         }
+                        v[other] = Mathf.MoveTowards(v[other], ob ? ob.velocity[other] : 0, Friction * Mathf.Abs(v[axis] - rb.velocity[axis]));
                         rb.velocity = v;
                         if (ob && axis == 1 && d < 0) { if (!riders.TryGetValue(ob, out var rs)) riders[ob] = rs = new(); rs.Add((rb, mine)); }
                     }
