@@ -57,6 +57,9 @@ public static class Levels
 
     static void BuildHome()
     {
+        // Before Home, whose Start clears the falling flag: a run that starts here starts the music,
+        // and arriving falling leaves the playing playlist on.
+        Build.Add<PlayMusic>("PlayMusic").playlistName = "Music";
         Home home = Build.Add<Home>("Home");
         home.loopNum = Build.Add<Text>("LoopNum", home.transform, new Vector2(0, 128));
         Build.Block("Ground", null, new Vector2(0, -32), 1152, 64, "BlockEnemyBlockChunk");
@@ -114,8 +117,9 @@ public static class Levels
         enemies.spawnBox = Build.Box(enemies.gameObject, 896, 3456, true);
         enemies.spawnBox.enabled = false;
         enemies.numEnemyRange = new IntRange(1, 1 + n);
+        // Weight 2 keeps one copy of each down to the lowest hazard difficulty (0.775: loop 0, three Placards).
         foreach (Enemy e in new Enemy[] { EnemyPrefab(), AngelPrefab(), BlackCloudPrefab() })
-            enemies.weightedEnemySpawns.Add(new WeightedRandomObject { gameObject = e.gameObject });
+            enemies.weightedEnemySpawns.Add(new WeightedRandomObject { gameObject = e.gameObject, weight = 2 });
         Spawn(new Vector2(-256, 640), EnemyPrefab());
         Spawn(new Vector2(256, 1408), AngelPrefab());
         Spawn(new Vector2(0, 2432), BlackCloudPrefab());
@@ -194,15 +198,15 @@ public static class Levels
         throne.progress = new FloatRange(0, 2);
         throne.gameObject.SetActive(false);
 
-        // Ledges to jump on the boss from.
-        Build.Block("Ledge", null, new Vector2(-256, 160), 128, 16, "BlockChunk");
-        Build.Block("Ledge", null, new Vector2(256, 160), 128, 16, "BlockChunk");
-        Boss boss = EnemyBody<Boss>(Build.Obj("Boss", null, new Vector2(0, 288)), 96, 5);
+        // Ledges within a held jump of the floor, to jump on the boss from.
+        Build.Block("Ledge", null, new Vector2(-256, 96), 128, 16, "BlockChunk");
+        Build.Block("Ledge", null, new Vector2(256, 96), 128, 16, "BlockChunk");
+        Boss boss = EnemyBody<Boss>(Build.Obj("Boss", null, new Vector2(0, 160)), 96, 5);
         boss.defaulSprite = boss.lookLeftSprite = boss.lookRightSprite = Build.BlankSprite;
         boss.deathExplosion = PS("DeathExplosion", boss.transform);
         boss.rainClouds = PS("RainClouds", boss.transform, new Vector2(0, 256));
         // The rain falls from the boss onto the floor in a short burst.
-        boss.deathRain = PS("DeathRain", boss.transform, new Vector2(0, -224));
+        boss.deathRain = PS("DeathRain", boss.transform, new Vector2(0, -96));
         boss.deathRain.gameObject.AddComponent<DamageParticle>();
         Loader.Damaging(boss.deathRain, 256, 1);
         boss.deathCloud = Cloud(boss.transform, 256);
@@ -254,14 +258,15 @@ public static class Levels
     }
 
     // Replaces a wall section (it sits 64 inward of it): the wall piece, a ledge and the spawn point
-    // of its content (an ability window or the knowledge offers).
+    // of its content (an ability window or the knowledge offers). The ledge is 64 wide, so a wall
+    // jump gets round it when the other wall has one at the same height.
     static SafeZone SafeZone(bool left)
     {
         if (left ? zoneL : zoneR) return left ? zoneL : zoneR;
         float s = left ? 1 : -1;
         SafeZone z = Build.Prefab(left ? "SafeZoneLeft" : "SafeZoneRight").AddComponent<SafeZone>();
         WallBlock(Build.Obj("Wall", z.transform, new Vector2(-64 * s, 0)));
-        Build.Block("Ledge", z.transform, new Vector2(96 * s, -136), 256, 16, "Wall");
+        Build.Block("Ledge", z.transform, new Vector2(0, -136), 64, 16, "Wall");
         z.spawnPoint = Build.Obj("SpawnPoint", z.transform, new Vector2(96 * s, -96)).transform;
         return left ? (zoneL = z) : (zoneR = z);
     }

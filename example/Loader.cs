@@ -399,7 +399,6 @@ public static class Loader
         // Master Audio starts silent in the scene; SoundController fades it in.
         MasterAudio.MasterVolumeLevel = MasterAudio.PlaylistMasterVolume = 0;
         Keep("SoundController").AddComponent<SoundController>();
-        Keep("PlayMusic").AddComponent<PlayMusic>().playlistName = "Music";
         Keep("SteamManager").AddComponent<SteamManager>();
         Keep("SteamStatsAndAchievements").AddComponent<SteamStatsAndAchievements>();
         Keep("SteamLeaderboards").AddComponent<SteamLeaderboards>();

@@ -204,6 +204,16 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void WithThreePlacardsALevelStillSpawnsItsRandomEnemies()
+    {
+        Frames(1);
+        Item(Knowledge.Name.Placard).quantity = 3;
+        Run("load Level1", "frames 1");
+        // The EnemyController's enemies are those with no spawn point.
+        Assert.Contains(Object.FindObjectsOfType<Enemy>(), e => !e.spawner);
+    }
+
+    [Fact]
     public void PlacardsLowerDifficultyDownToItsFloors()
     {
         DifficultyController d = DifficultyController.Main;

@@ -219,6 +219,16 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
+    public void ANewRunFromHomeStartsTheMusicButAFallHomeKeepsWhatPlays()
+    {
+        Frames(1);
+        MasterAudio.StartPlaylist("Victory");
+        LoopController.Main.falling = true;
+        Assert.DoesNotContain("[music]", Heard(() => Run("load Home", "frames 1")));
+        Assert.Contains("[music] playlist Music", Heard(() => Run("load Home", "frames 1")));
+    }
+
+    [Fact]
     public void HomeLooksGlintFlickerMirrorAndSpin()
     {
         _2dxFX_Shiny_Reflect glint = Find<BackgroundGlint>().shinyReflect;

@@ -278,7 +278,7 @@ public class WorldTests : GameTest
         Assert.Equal(4, crumb.stats.health.min);
         // Jumped on, it loses health and answers with cloud or rain.
         Frames(130);
-        place(0, 288 + 64, -100);
+        place(0, boss.transform.position.y + 64, -100);
         Frames(4);
         Assert.True(boss.stats.health.min == 4 && (boss.deathCloud.stats[0].pS.isPlaying || boss.deathRain.isPlaying), "retaliates");
         place(-400, 12);
