@@ -164,11 +164,15 @@ public class Chunk : MonoBehaviour
     }
 
     /// <summary>
-    /// Removal order: counts are dropped first, listed children are unparented so they outlive a
-    /// despawn, then the chunk returns to its pool or is destroyed if unpooled.
+    /// Removal order: a pending delayed removal is cancelled, counts are dropped, listed children
+    /// are unparented so they outlive a despawn, then the chunk returns to its pool or is destroyed
+    /// if unpooled.
     /// </summary>
     private void destroy()
     {
+        // A crash's delayed removal must not fire after another removal, nor hit this chunk once
+        // the pool has handed it out again.
+        CancelInvoke("destroy");
         ChunkController.Main.chunkDestroyed(this);
 
         foreach (GameObject g in releaseOnDeath)
@@ -182,8 +186,8 @@ public class Chunk : MonoBehaviour
 
             if (pooled)
             {
-                // The IsSpawned check keeps a second destroy call, from the overlap check or the
-                // delayed crash, from despawning twice; the count above still drops each time.
+                // The IsSpawned check keeps a second destroy call, from the overlap check, from
+                // despawning twice; the count above still drops each time.
                 if (PoolManager.Pools["FastChunk"].IsSpawned(transform))
                 {
                     PoolManager.Pools["FastChunk"].Despawn(transform);

@@ -124,6 +124,7 @@ public class ChunkController : MonoBehaviour
 			if (Time.timeScale == 0)
 			{
 				yield return null;
+				continue;
 			}
 
 			float adjChance = chance;
@@ -157,6 +158,7 @@ public class ChunkController : MonoBehaviour
 			if (Time.timeScale == 0)
 			{
 				yield return null;
+				continue;
 			}
 
 			float adjChance = fastChance;

@@ -279,7 +279,7 @@ public class Crumb : Entity
         if (canChangeFacing())
         {
             if (onWall && !grounded)
-                facingLeft = rightWalls.Count > 1;
+                facingLeft = rightWalls.Count > 0;
             else
                 facingLeft = PlayerCursor.Main.transform.position.x < transform.position.x;
         }
@@ -304,14 +304,15 @@ public class Crumb : Entity
     protected override void checkFalling()
     {
         // Fall accumulation drains fast whenever falling stops, and only builds past 50 units/s
-        // downward; per-frame gain uses speed capped at 250.
+        // downward; per-frame gain uses speed capped at 250, the total is capped at 1.1 times the
+        // threshold.
         if (grounded || onWall || rB.velocity.y > 0 || PlayerController.Main.ropeController.active)
             fallingAmount.min = Mathf.Max(0, fallingAmount.min -= (Time.deltaTime * 50000));
         else
         {
             if (rB.velocity.y < -50)
             {
-                fallingAmount.min = Mathf.Min(fallingAmount.min += (Mathf.Min(Mathf.Abs(rB.velocity.y), 250)) * Time.deltaTime * 64f, fallingAmount.max * 1.1f * Time.deltaTime * 64f);
+                fallingAmount.min = Mathf.Min(fallingAmount.min += (Mathf.Min(Mathf.Abs(rB.velocity.y), 250)) * Time.deltaTime * 64f, fallingAmount.max * 1.1f);
             }
         }
     }

@@ -26,13 +26,15 @@ public class RicochetTeleport : PlayerAbility
 
     public bool fire()
     {
-        // Only one ball may be out; a second fire is refused until end runs.
-        if (teleportBall)
+        // Only one ball may be out, counted from the press; a second fire is refused until end
+        // runs.
+        if (teleportBall || ballOut)
         {
             return false;
         }
 
         PlayerAbilityFlash.Main.playFlash();
+        ballOut = true;
 
         StartCoroutine(runFire());
 

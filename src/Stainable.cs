@@ -25,8 +25,7 @@ public class Stainable : MonoBehaviour
             }
         }
 
-        // This overload instantiates rather than pooling, yet cleanStains despawns only those
-        // still listed as spawned in the Stain pool.
+        // This overload instantiates rather than pooling; cleanStains destroys such stains.
         SpriteRenderer ss = Instantiate(stainPrefab, worldSpacePos, Quaternion.Euler(0, 0, Ju.Random(180)));
         ss.sortingOrder += orderAdjust;
 
@@ -62,6 +61,8 @@ public class Stainable : MonoBehaviour
     {
         foreach (SpriteRenderer s in stains)
         {
+            // A stain from the prefab overload is no pool's: still on this object and not spawned.
+            bool instantiated = s.transform.parent == transform && !PoolManager.Pools["Stain"].IsSpawned(s.transform);
             // Reparented to the pool first so the stain is not removed with this object if it is
             // destroyed.
             s.transform.SetParent(PoolController.Main.pools.Find(p => p.poolName == "Stain").transform);
@@ -69,6 +70,10 @@ public class Stainable : MonoBehaviour
             if (PoolManager.Pools["Stain"].IsSpawned(s.transform))
             {
                 PoolManager.Pools["Stain"].Despawn(s.transform);
+            }
+            else if (instantiated)
+            {
+                Destroy(s.gameObject);
             }
         }
         stains.Clear();

@@ -50,7 +50,16 @@ public class Stainer : MonoBehaviour
     {
         foreach (SpriteRenderer s in stains)
         {
+            // A stain destroyed with its object has nothing left to return.
+            if (!s)
+            {
+                continue;
+            }
             s.transform.SetParent(PoolController.Main.pools.Find(p => p.poolName == "Stain").transform);
+            if (PoolManager.Pools["Stain"].IsSpawned(s.transform))
+            {
+                PoolManager.Pools["Stain"].Despawn(s.transform);
+            }
         }
         stains.Clear();
     }

@@ -21,8 +21,7 @@ public class TreasureController : MonoBehaviour
         StartCoroutine(update());
     }
     /// <summary>
-    /// Every 10 seconds shows at most one treasure; the break ends the scan at the first hidden one
-    /// found.
+    /// Every 10 seconds resets fallen treasures and shows one hidden treasure at random.
     /// </summary>
     IEnumerator update()
     {
@@ -47,11 +46,10 @@ public class TreasureController : MonoBehaviour
                 {
                     inactiveTreasures.Add(treasure);
                 }
-                if (inactiveTreasures.Count > 0)
-                {
-                    Ju.RandomListElement(inactiveTreasures).SetActive(true);
-                    break;
-                }
+            }
+            if (inactiveTreasures.Count > 0)
+            {
+                Ju.RandomListElement(inactiveTreasures).SetActive(true);
             }
             yield return new WaitForSeconds(10);
         }

@@ -168,6 +168,8 @@ public class AbilityTests : GameTest
     public void RicochetFiresABallThenTeleportsToIt()
     {
         Take(P.ricochetTeleport, UpRight);
+        // A second press before the ball is out throws no second ball.
+        Tap();
         Tap();
         Frames(20);
         // The ball leaves along the aim, then the next press takes the player to it, for free.

@@ -183,6 +183,15 @@ public class PlayerTests : GameTest
         crumb.invulnerable = true;
         land(crumb.fallingAmount.max);
         Assert.Equal(4, crumb.stats.health.min);
+        // A long fall in slow motion (short frames) still reaches the threshold.
+        crumb.fallingAmount.min = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            Time.timeScale = 0.5f;
+            (crumb.transform.position, crumb.rB.velocity) = (new Vector2(0, 2000), new Vector2(0, -250));
+            Frames(1);
+        }
+        Assert.True(crumb.fallingAmount.min >= crumb.fallingAmount.max);
     }
 
     [Theory]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using PathologicalGames;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -226,15 +227,35 @@ public class WorldTests : GameTest
         place(450, 12);
         Chunk low = All<Chunk>().Where(c => !c.fast).OrderBy(c => c.transform.position.y).First();
         Assert.NotNull(low.stainable.stain(low.transform.position));
+        SpriteRenderer made = low.stainable.stain(PoolManager.Pools["Stain"].prefabs.Values.First().GetComponent<SpriteRenderer>(), low.transform.position + Vector3.up * 20);
         low.rB.velocity = new Vector2(0, -50);
         Assert.Contains("ChunkCrash", Printed(() => { for (int i = 0; i < 900 && low.gameObject.activeInHierarchy; i++) Frames(1); }));
         Assert.True(!low.gameObject.activeInHierarchy && low.stainable.stains.Count == 0);
+        Frames(1);
+        Assert.False(made);
         // A dangerous chunk hurts.
         Object.Instantiate(ChunkController.Main.meteorPrefabs[0], crumb.transform.position + new Vector3(0, 60), Quaternion.identity).rB.velocity = new Vector2(0, -400);
         Frames(5);
         Assert.True(crumb.stats.health.min < 5, "meteor");
         // A treasure shows and falls.
         Assert.Contains(All<TreasureController>()[0].treasures, t => t && t.activeSelf && t.transform.position.y < 4096);
+    }
+
+    [Fact]
+    public void AChunkRemovedBeforeItsCrashEndsIsCountedOnceAndStaysRemoved()
+    {
+        Run("load Level1", "frames 2");
+        Calm();
+        Chunk chunk = PoolController.SpawnRandom("Chunk", new Vector2(0, 80)).GetComponent<Chunk>();
+        int count = ChunkController.Main.numChunks;
+        chunk.rB.velocity = new Vector2(0, -50);
+        string printed = "";
+        for (int i = 0; i < 300 && !printed.Contains("ChunkCrash"); i++) printed += Printed(() => Frames(1));
+        Assert.Contains("ChunkCrash", printed);
+        // It falls out of the area before the crash's delayed removal.
+        chunk.transform.position = new Vector2(0, -300);
+        Frames(30);
+        Assert.Equal(count - 1, ChunkController.Main.numChunks);
     }
 
     [Fact]
