@@ -242,7 +242,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void AChunkRemovedBeforeItsCrashEndsIsCountedOnceAndStaysRemoved()
+    public void AChunkRemovedBeforeItsCrashEndsIsCountedOnce()
     {
         Run("load Level1", "frames 2");
         Calm();
