@@ -12,9 +12,9 @@ public class FloatRange
     public float min;
     public float max;
 
-    public static FloatRange operator *(FloatRange range, float multiplicant)
+    public static FloatRange operator *(FloatRange range, float multiplier)
     {
-        return new FloatRange(range.min * multiplicant, range.max * multiplicant);
+        return new FloatRange(range.min * multiplier, range.max * multiplier);
     }
     public static FloatRange operator /(FloatRange range, float divisor)
     {

@@ -12,10 +12,10 @@ public class IntRange
     public int min;
     public int max;
 
-    public static IntRange operator *(IntRange range, float multiplicant)
+    public static IntRange operator *(IntRange range, float multiplier)
     {
         // Casts cut toward zero: min 3 times 1.5 gives 4.
-        return new IntRange((int)(range.min * multiplicant), (int)(range.max * multiplicant));
+        return new IntRange((int)(range.min * multiplier), (int)(range.max * multiplier));
     }
     public void cap()
     {
