@@ -198,7 +198,7 @@ public static class Loader
         // Slicer's events hang on the "Slicing" bool of Crumb's animator, so it sits on that object.
         pc.slicer = Ability<Slicer>(body, "Slice", "Slice through to the cursor.", 256, 256);
         pc.slicer.stamp = new Texture2D(1, 1);
-        pc.slicer.groundLayer = Ju.AlLGroundLayers();
+        pc.slicer.groundLayer = Ju.AllGroundLayers();
         pc.rocket = Ability<Rocket>(c, "Rocket", "Hold to charge, release to blast off.", 1);
         pc.rocket.anim = anim;
         // Wings beat on their own animator's "Flying" bool.

@@ -82,7 +82,7 @@ public class Crumb : Entity
         leftWalls.Clear();
         for (int i = 0; i < leftWallChecks.Count; i++)
         {
-            RaycastHit2D hit = Physics2D.Raycast(leftWallChecks[i].position, Vector2.left, 8, Ju.AlLGroundLayers());
+            RaycastHit2D hit = Physics2D.Raycast(leftWallChecks[i].position, Vector2.left, 8, Ju.AllGroundLayers());
             // Rejects hits whose normal points clearly downward (y at or below -0.2), so ceilings
             // and overhangs don't count as walls.
             if (hit && hit.normal.y > -0.2f)
@@ -92,7 +92,7 @@ public class Crumb : Entity
         rightWalls.Clear();
         for (int i = 0; i < rightWallChecks.Count; i++)
         {
-            RaycastHit2D hit = Physics2D.Raycast(rightWallChecks[i].position, Vector2.right, 8, Ju.AlLGroundLayers());
+            RaycastHit2D hit = Physics2D.Raycast(rightWallChecks[i].position, Vector2.right, 8, Ju.AllGroundLayers());
             if (hit && hit.normal.y > -0.2f)
                 rightWalls.Add(hit);
         }

@@ -87,7 +87,7 @@ public class Entity : MonoBehaviour
         grounded = false;
         foreach (Transform f in feet)
         {
-            if (Physics2D.Raycast(f.position, Vector2.down, 4, Ju.AlLGroundLayers()))
+            if (Physics2D.Raycast(f.position, Vector2.down, 4, Ju.AllGroundLayers()))
             {
                 grounded = true;
                 break;

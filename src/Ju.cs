@@ -100,7 +100,7 @@ public static class Ju
     {
         return (1 << LayerMask.NameToLayer("Chunk")) | (1 << LayerMask.NameToLayer("BlockChunk")) | (1 << LayerMask.NameToLayer("BlockEnemyBlockChunk"));
     }
-    public static int AlLGroundLayers()
+    public static int AllGroundLayers()
     {
         return ChunkLayers() | (1 << LayerMask.NameToLayer("Wall"));
     }

@@ -22,7 +22,7 @@ public class Projectile : MonoBehaviour
         Vector2 to = from + velocity * Time.deltaTime;
 
         // A line over this frame's path, so a fast shot can't pass through a thin target.
-        RaycastHit2D hit = Physics2D.Linecast(from, to, targetLayers | Ju.AlLGroundLayers());
+        RaycastHit2D hit = Physics2D.Linecast(from, to, targetLayers | Ju.AllGroundLayers());
         if (hit)
         {
             hitTarget(hit);
