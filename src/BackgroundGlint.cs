@@ -32,7 +32,7 @@ public class BackgroundGlint : MonoBehaviour
                 yield return null;
             }
 
-            yield return new WaitForSeconds(1 * delayAdjust);
+            yield return new WaitForSeconds(delayAdjust);
         }
     }
 }

@@ -255,13 +255,13 @@ public class Chunk : MonoBehaviour
                 // Enemies are hit only while the chunk is on screen.
                 if (enemy && CameraController.Main.isInCameraRect(transform.position))
                 {
-					enemy.takeHit(1, 500, (Vector2)transform.position, false, false, null, playerOwned);
+					enemy.takeHit(1, 500, transform.position, false, false, null, playerOwned);
                 }
             }
 
             if (alwaysDangerous && collision.CompareTag("Player"))
             {
-				Crumb.Main.takeHit(1, 500, (Vector2)transform.position, true);
+				Crumb.Main.takeHit(1, 500, transform.position, true);
             }
 
             if (destroysHazards && collision.CompareTag("Hazard"))

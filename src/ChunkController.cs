@@ -131,12 +131,12 @@ public class ChunkController : MonoBehaviour
 
 			// Outside 10 percent of the target, the chance drops or rises tenfold to pull the
 			// count back.
-			if ((float)numChunks > averageNumChunks * 1.1f)
+			if (numChunks > averageNumChunks * 1.1f)
 			{
 				adjChance /= 10;
 			}
 
-			else if ((float)numChunks < averageNumChunks * .9f)
+			else if (numChunks < averageNumChunks * .9f)
 			{
 				adjChance *= 10;
 			}
@@ -163,7 +163,7 @@ public class ChunkController : MonoBehaviour
 
 			float adjChance = fastChance;
 
-			if ((float)numFastChunks > averageNumChunks * 2)
+			if (numFastChunks > averageNumChunks * 2)
 			{
 				// Above twice the regular target, chance shrinks with the count; with 40 fast
 				// chunks it is divided by 4.
@@ -225,7 +225,7 @@ public class ChunkController : MonoBehaviour
 
 	private void spawnFast(Vector2 offset)
 	{
-		newChunk = PoolController.SpawnRandom("FastChunk", (Vector2)Ju.RandomPointInsideBox(spawnBox) + offset).GetComponent<Chunk>();
+		newChunk = PoolController.SpawnRandom("FastChunk", Ju.RandomPointInsideBox(spawnBox) + offset).GetComponent<Chunk>();
 
 		// Gravity is drawn from a normal distribution over the fast range rather than uniformly.
 		newChunk.rB.gravityScale = RandomRangeNormalDistribution(fastGravity.min, fastGravity.max, ConfidenceLevel_e._99);

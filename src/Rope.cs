@@ -67,7 +67,7 @@ public class Rope : MonoBehaviour
 
         // Pull force rises 10 per physics step from the 500 set in attach, up to 2000.
         drawSpeed = Mathf.Clamp(drawSpeed + 10, 0, 2000);
-        Crumb.Main.rB.AddForce((Vector2)((transform.position - PlayerController.Main.transform.position).normalized * drawSpeed));
+        Crumb.Main.rB.AddForce((transform.position - PlayerController.Main.transform.position).normalized * drawSpeed);
         // A constant 600 push along the aim arrow lets the player steer the swing.
         Crumb.Main.rB.AddForce(Ju.AngleToVector(PlayerController.Main.pointerArrow.transform.eulerAngles.z).normalized * 600);
     }

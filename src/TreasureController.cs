@@ -16,7 +16,7 @@ public class TreasureController : MonoBehaviour
         {
             GameObject go = Instantiate(Ju.RandomListElement(potentialTreasures), transform.position, Quaternion.identity);
             treasures.Add(go);
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
         }
         StartCoroutine(update());
     }
