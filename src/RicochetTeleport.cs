@@ -48,8 +48,6 @@ public class RicochetTeleport : PlayerAbility
 
         teleportBall = Instantiate(teleportBallPrefab, transform.position, Quaternion.identity);
         teleportBall.rB.AddForce(PlayerController.Main.getVectorDir() * valueRange.Value.max, ForceMode2D.Impulse);
-
-        ballOut = true;
     }
 
     public void end()
