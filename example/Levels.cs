@@ -166,8 +166,7 @@ public static class Levels
             Build.Add<RunStart>("RunStart");
             // Within a walk of the start, so a short typed session can take an ability, buy and
             // earn silver: a free ability window, two knowledge offers and a low enemy spawn.
-            AbilityWindow w = Object.Instantiate(Ju.RandomListElement(AbilityWindows()), new Vector2(64, 48), Quaternion.identity);
-            w.cost = 0;
+            Object.Instantiate(Ju.RandomListElement(AbilityWindows()), new Vector2(64, 48), Quaternion.identity).cost = 0;
             Build.Add<RandomKnowledge>("KnowledgeOffers", null, new Vector2(-320, 48)).num = 2;
             Spawn(new Vector2(384, 160), EnemyPrefab());
         }

@@ -272,8 +272,7 @@ public static class Loader
 
         VersionGUI version = Build.Add<VersionGUI>("VersionGUI", t);
         version.text = Label("VersionText", version.transform);
-        Version v = version.gameObject.AddComponent<Version>();
-        v.version = new VersionData { major = 1, minor = 0, revision = 0 };
+        version.gameObject.AddComponent<Version>().version = new VersionData { major = 1, minor = 0, revision = 0 };
 
         Message message = Build.Add<Message>("Message", t);
         message.text = Label("MessageText", message.transform);

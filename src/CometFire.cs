@@ -38,7 +38,6 @@ public class CometFire : MonoBehaviour
         EmissionModule outerEmission = outerPS.emission;
 
         TrailModule innerTrails = innerPS.trails;
-        TrailModule outerTrails = outerPS.trails;
 
         innerEmission.rateOverTime = new MinMaxCurve(256 * innerVal);
         outerEmission.rateOverTime = new MinMaxCurve((outerVal >= .9f) ? 512 : 0);

@@ -94,7 +94,6 @@ public class WallController : MonoBehaviour
            return;
        // Exactly one zone gets the ability window. This runs before the zones' Start reads the
        // flag.
-       SafeZone spawn = Ju.RandomListElement(safeZones);
-       spawn.abilitySpawn = true;
+       Ju.RandomListElement(safeZones).abilitySpawn = true;
    }
 }

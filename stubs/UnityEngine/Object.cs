@@ -114,8 +114,7 @@ namespace UnityEngine
             }
             foreach (Transform child in src.transform.children.ToArray())
             {
-                GameObject cc = CloneTree(child.gameObject, map, pairs);
-                cc.transform.SetParentRaw(go.transform);
+                CloneTree(child.gameObject, map, pairs).transform.SetParentRaw(go.transform);
             }
             return go;
         }
