@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 6-15: taking an ability from a window and using each one from slot 0 through the
+/// Taking an ability from a window and using each one from slot 0 through the
 /// player's input; then the rules they share. Played in Home (player at (-128, 12)), where
 /// nothing else moves.
 public class AbilityTests : GameTest

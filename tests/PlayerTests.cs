@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// The player (jobs 2-5 of shared/design.md) and the rules under them, in Home as the start builds it.
+/// The player (Home, moving, getting hurt, aiming) and the rules under them, in Home as the start builds it.
 public class PlayerTests : GameTest
 {
     static Crumb crumb => Crumb.Main;

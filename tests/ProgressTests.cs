@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Knowledge, silver, areas, difficulty and saved progress (jobs 16, 17, 21, 22, 26) and their rules.
+/// Knowledge, silver, areas, difficulty and saved progress, and their rules.
 public class ProgressTests : GameTest
 {
     static PlayerKnowledge.KnowledgeQuantity Item(Knowledge.Name n) => PlayerKnowledge.Main.knowledgeDict[n];

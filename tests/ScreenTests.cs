@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// Jobs 25 and 27-30 (options, HUD, time, sound, looks) and the rules under them.
+/// Options, HUD, time, sound and looks, and the rules under them.
 public class ScreenTests : GameTest
 {
     static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>()[0];

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// Jobs 18-20, 23 and 24 (enemies, hazards, level, boss, Steam) and their rules.
+/// Enemies, hazards, level, boss and Steam, and their rules.
 public class WorldTests : GameTest
 {
     static Crumb crumb => Crumb.Main;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// One short test a job of shared/design.md, through the game as example/ builds it.
-public class JobTests : GameTest
+/// The start, through the game as example/ builds it: Loader, then Home.
+public class StartTests : GameTest
 {
     [Fact]
     public void StartLoadsOptionsAndProgressAndEntersHome()
