@@ -31,6 +31,15 @@ public abstract class GameTest : IDisposable
 
     protected static void Frames(int n) => Game.Frames(n);
 
+    // What the game prints while action runs (Master Audio's [sound] and [music] lines among it).
+    protected static string Printed(Action action)
+    {
+        TextWriter old = Console.Out, printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); } finally { Console.SetOut(old); }
+        return printed.ToString();
+    }
+
     public void Dispose()
     {
         Console.SetError(oldError);

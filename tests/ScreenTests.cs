@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;
@@ -14,16 +12,6 @@ public class ScreenTests : GameTest
     static void Press(string button)
     {
         Run("press " + button, "frames 1", "release " + button, "frames 1");
-    }
-
-    // What the game writes while the commands run (Master Audio's [sound] and [music] lines).
-    static string Heard(Action action)
-    {
-        var heard = new StringWriter();
-        TextWriter old = Console.Out;
-        Console.SetOut(heard);
-        try { action(); } finally { Console.SetOut(old); }
-        return heard.ToString();
     }
 
     // Counts the landing squashes (Unity keeps this event in the squash clip).
@@ -44,7 +32,7 @@ public class ScreenTests : GameTest
         Assert.True(Pause.Main.paused && Pause.Main.pauseText.enabled && OptionsGUI.Main.container.activeSelf);
         Assert.Equal(0, Time.timeScale);
         Assert.False(OptionsGUI.Main.vSyncToggle.isOn);
-        string heard = Heard(() => Run("click sound 0.5", "click vsync", "click resolution 1", "click fullscreen off"));
+        string heard = Printed(() => Run("click sound 0.5", "click vsync", "click resolution 1", "click fullscreen off"));
         Assert.Contains("[sound] Pop volume 0.5 bus UISFX", heard);
         Assert.Equal(1, QualitySettings.vSyncCount);
         Assert.Equal((1366, 768, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
@@ -188,7 +176,7 @@ public class ScreenTests : GameTest
     [Fact]
     public void SoundFadesInPlaysMusicSwitchesListenerAndPausesEffects()
     {
-        Assert.Contains("[music] playlist Music", Heard(() => Game.Start(32)));
+        Assert.Contains("[music] playlist Music", Printed(() => Game.Start(32)));
         Assert.InRange(MasterAudio.MasterVolumeLevel, 0.4f, 0.6f);
         Assert.InRange(MasterAudio.PlaylistMasterVolume, 0.4f, 0.6f);
         Frames(30);
@@ -203,12 +191,12 @@ public class ScreenTests : GameTest
 
         // Paused: effects (SFX bus) and the enemies' flapping stop, menu sounds (UISFX) play.
         Press("Pause");
-        string heard = Heard(() => { Crumb.Main.takeHit(1, 0, Crumb.Main.transform.position); Run("click sound 1"); });
+        string heard = Printed(() => { Crumb.Main.takeHit(1, 0, Crumb.Main.transform.position); Run("click sound 1"); });
         Assert.DoesNotContain("PlayerHit", heard);
         Assert.Contains("Pop", heard);
         Press("Pause");
         Frames(70);
-        Assert.Contains("PlayerHit", Heard(() => Crumb.Main.takeHit(1, 0, Crumb.Main.transform.position)));
+        Assert.Contains("PlayerHit", Printed(() => Crumb.Main.takeHit(1, 0, Crumb.Main.transform.position)));
         Run("load Level1", "frames 40");
         AudioSource flap = Find<Enemy>().flapAS;
         Assert.True(flap.isPlaying);
@@ -224,8 +212,8 @@ public class ScreenTests : GameTest
         Frames(1);
         MasterAudio.StartPlaylist("Victory");
         LoopController.Main.falling = true;
-        Assert.DoesNotContain("[music]", Heard(() => Run("load Home", "frames 1")));
-        Assert.Contains("[music] playlist Music", Heard(() => Run("load Home", "frames 1")));
+        Assert.DoesNotContain("[music]", Printed(() => Run("load Home", "frames 1")));
+        Assert.Contains("[music] playlist Music", Printed(() => Run("load Home", "frames 1")));
     }
 
     [Fact]

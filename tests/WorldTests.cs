@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using PathologicalGames;
@@ -16,15 +14,6 @@ public class WorldTests : GameTest
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
     static void place(float x, float y, float vy = 0) => (crumb.transform.position, crumb.rB.velocity) = (new Vector2(x, y), new Vector2(0, vy));
-
-    // What the game prints while action runs.
-    static string Printed(Action action)
-    {
-        TextWriter old = Console.Out, printed = new StringWriter();
-        Console.SetOut(printed);
-        try { action(); } finally { Console.SetOut(old); }
-        return printed.ToString();
-    }
 
     // The stand-in account outlives a test: empty it (if clear); the game reads it again.
     static void ClearSteamAccount(bool clear = true)
