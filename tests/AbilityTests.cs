@@ -235,7 +235,7 @@ public class AbilityTests : GameTest
     public void TransitioningEndsRopeFlightAndTeleportBall()
     {
         Anchor();
-        Run("aim 72 212", "frames 10");
+        Run("aim " + UpRight.x + " " + UpRight.y, "frames 10");
         Assert.True(P.ropeController.setRope(UpRight));
         P.wings.fly();
         P.ricochetTeleport.fire();

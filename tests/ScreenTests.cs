@@ -59,7 +59,7 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
-    public void ResolutionListOffersEachSizeAtTheCurrentRateCutAtTheAt()
+    public void ResolutionListOffersEachSizeAtTheCurrentRateWithoutTheRateInItsLabel()
     {
         ResolutionDropdownList list = OptionsGUI.Main.resolutionDropdown;
         Assert.Equal(new[] { "1280 x 720", "1366 x 768", "1600 x 900", "1920 x 1080" }, list.options.Select(o => o.text.Trim()));
