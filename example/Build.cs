@@ -37,6 +37,18 @@ public static class Build
         return Obj(name, parent, pos).AddComponent<T>();
     }
 
+    // A particle system under parent.
+    public static ParticleSystem PS(string name, Transform parent, Vector2 pos = default)
+    {
+        return Add<ParticleSystem>(name, parent, pos);
+    }
+
+    // A layer's number, by its name.
+    public static int Layer(string name)
+    {
+        return LayerMask.NameToLayer(name);
+    }
+
     // A prefab asset root (never live; Instantiate makes live clones).
     public static GameObject Prefab(string name)
     {

@@ -24,13 +24,6 @@ public static class Levels
         SceneManager.RegisterScene("Boss", BuildBoss);
     }
 
-    static int L(string layer) { return LayerMask.NameToLayer(layer); }
-
-    static ParticleSystem PS(string name, Transform parent, Vector2 pos = default)
-    {
-        return Build.Add<ParticleSystem>(name, parent, pos);
-    }
-
     // Floor from x -576 to 576 with its top at y 0 and a hole (an exit for the fall) at x 192..320,
     // plus the trigger chunks crash into.
     static void Ground()
@@ -39,7 +32,7 @@ public static class Levels
         Build.Block("Ground", null, new Vector2(448, -32), 256, 64, "BlockEnemyBlockChunk");
         GameObject crash = Build.Obj("ChunkTrigger", null, new Vector2(0, -24));
         Build.Box(crash, 1152, 64, true);
-        crash.layer = L("ChunkTrigger");
+        crash.layer = Build.Layer("ChunkTrigger");
         Exit(new Vector2(256, -32), 128, 64, true);
     }
 
@@ -145,8 +138,8 @@ public static class Levels
 
         Sunbeam beam = Build.Add<Sunbeam>("Sunbeam", null, new Vector2(320, 896));
         Build.Box(beam.gameObject, 128, 1024, true);
-        beam.gameObject.layer = L("Sunbeam");
-        beam.pS = PS("Motes", beam.transform);
+        beam.gameObject.layer = Build.Layer("Sunbeam");
+        beam.pS = Build.PS("Motes", beam.transform);
         beam.beams.Add(Build.Sprite(Build.Obj("Beam", beam.transform)));
         beam.strength = 0.5f;
 
@@ -157,7 +150,7 @@ public static class Levels
         sky.container = Build.Obj("Sky", sky.transform, new Vector2(0, 256));
         Build.Box(sky.container, 1024, 64);
         Build.Sprite(sky.container);
-        sky.pS = PS("Dust", sky.transform);
+        sky.pS = Build.PS("Dust", sky.transform);
         sky.aS = sky.gameObject.AddComponent<AudioSource>();
 
         // No AreaDefaults: AreaController starts a falling player at the top, a climbing one at the bottom.
@@ -193,7 +186,7 @@ public static class Levels
         Build.Box(throne.gameObject, 64, 48, true);
         Build.Sprite(throne.gameObject);
         throne.panTarget = Build.Obj("PanTarget", throne.transform, new Vector2(0, 256)).transform;
-        throne.sitPS = PS("SitPS", throne.transform);
+        throne.sitPS = Build.PS("SitPS", throne.transform);
         throne.progress = new FloatRange(0, 2);
         throne.gameObject.SetActive(false);
 
@@ -202,10 +195,10 @@ public static class Levels
         Build.Block("Ledge", null, new Vector2(256, 96), 128, 16, "BlockChunk");
         Boss boss = EnemyBody<Boss>(Build.Obj("Boss", null, new Vector2(0, 160)), 96, 5);
         boss.defaulSprite = boss.lookLeftSprite = boss.lookRightSprite = Build.BlankSprite;
-        boss.deathExplosion = PS("DeathExplosion", boss.transform);
-        boss.rainClouds = PS("RainClouds", boss.transform, new Vector2(0, 256));
+        boss.deathExplosion = Build.PS("DeathExplosion", boss.transform);
+        boss.rainClouds = Build.PS("RainClouds", boss.transform, new Vector2(0, 256));
         // The rain falls from the boss onto the floor in a short burst.
-        boss.deathRain = PS("DeathRain", boss.transform, new Vector2(0, -96));
+        boss.deathRain = Build.PS("DeathRain", boss.transform, new Vector2(0, -96));
         boss.deathRain.gameObject.AddComponent<DamageParticle>();
         Loader.Damaging(boss.deathRain, 256, 1);
         boss.deathCloud = Cloud(boss.transform, 256);
@@ -250,7 +243,7 @@ public static class Levels
 
     static void WallBlock(GameObject go)
     {
-        go.layer = L("Wall");
+        go.layer = Build.Layer("Wall");
         Build.Box(go, 64, 384);
         Build.Sprite(go);
         go.AddComponent<Stainable>();
@@ -281,8 +274,8 @@ public static class Levels
         {
             AbilityWindow w = Window<AbilityWindow>("AbilityWindow" + a, 3);
             w.ability = a;
-            w.glowPS = PS("Glow", w.transform);
-            w.selectedPS = PS("Selected", w.transform);
+            w.glowPS = Build.PS("Glow", w.transform);
+            w.selectedPS = Build.PS("Selected", w.transform);
             abilityWindows.Add(w);
         }
         return abilityWindows;
@@ -295,7 +288,7 @@ public static class Levels
         w.sR = Build.Sprite(w.gameObject);
         w.cost = cost;
         w.costPlate = Build.Add<Text>("CostPlate", w.transform, new Vector2(0, -48));
-        w.glowBurst = PS("GlowBurst", w.transform);
+        w.glowBurst = Build.PS("GlowBurst", w.transform);
         w.glowBurst.gameObject.AddComponent<ParticleSystemRenderer>();
         return w;
     }
@@ -334,7 +327,7 @@ public static class Levels
     {
         GameObject g = Build.Prefab(name);
         g.tag = "Chunk";
-        g.layer = L("Chunk");
+        g.layer = Build.Layer("Chunk");
         Build.Sprite(g);
         Chunk c = g.AddComponent<Chunk>();
         c.rB = Build.Body(g, 0.5f);
@@ -343,8 +336,8 @@ public static class Levels
         c.enemyHitCollider = c.chunkCollider;
         c.stainable = g.AddComponent<Stainable>();
         c.cometFire = Build.Add<CometFire>("CometFire", g.transform);
-        c.cometFire.innerPS = PS("Inner", c.cometFire.transform);
-        c.cometFire.outerPS = PS("Outer", c.cometFire.transform);
+        c.cometFire.innerPS = Build.PS("Inner", c.cometFire.transform);
+        c.cometFire.outerPS = Build.PS("Outer", c.cometFire.transform);
         c.cometFire.gameObject.SetActive(false);
         c.radius = radius;
         c.fast = fast;
@@ -375,7 +368,7 @@ public static class Levels
         // The solid box sits on a child on the Enemy layer, which the Player layer doesn't meet; the
         // trigger stays on the enemy's own object (Default layer), so it still touches the player.
         GameObject solid = Build.Obj("Solid", g.transform);
-        solid.layer = L("Enemy");
+        solid.layer = Build.Layer("Enemy");
         e.entityCollider = Build.Box(solid, size, size);
         Build.Box(g, size + 8, size + 8, true);
         g.AddComponent<AnimationDie>().anim = e.anim;
@@ -438,7 +431,7 @@ public static class Levels
     static DeathCloud Cloud(Transform parent, float radius)
     {
         DeathCloud d = Build.Add<DeathCloud>("DeathCloud", parent);
-        d.stats.Add(new DeathCloud.DeathCloudStats { pS = PS("CloudPS", d.transform), radius = radius, delay = 1 });
+        d.stats.Add(new DeathCloud.DeathCloudStats { pS = Build.PS("CloudPS", d.transform), radius = radius, delay = 1 });
         return d;
     }
 
@@ -468,7 +461,7 @@ public static class Levels
     static T HazardBody<T>(GameObject g, float w, float h, bool trigger = true) where T : Hazard
     {
         g.tag = "Hazard";
-        g.layer = L("Hazard");
+        g.layer = Build.Layer("Hazard");
         Build.Box(g, w, h, trigger);
         T hz = g.AddComponent<T>();
         hz.sR = Build.Sprite(g);
@@ -498,9 +491,9 @@ public static class Levels
     {
         if (littleCloud) return littleCloud;
         littleCloud = HazardBody<LittleCloud>(Build.Prefab("LittleCloud"), 48, 24);
-        littleCloud.rain = PS("Rain", littleCloud.transform);
-        littleCloud.ambientPS = PS("Ambient", littleCloud.transform);
-        littleCloud.deathPS = PS("Death", littleCloud.transform);
+        littleCloud.rain = Build.PS("Rain", littleCloud.transform);
+        littleCloud.ambientPS = Build.PS("Ambient", littleCloud.transform);
+        littleCloud.deathPS = Build.PS("Death", littleCloud.transform);
         return littleCloud;
     }
 
@@ -517,7 +510,7 @@ public static class Levels
         fallingStar.rB = Build.Body(fallingStar.gameObject, 0);
         // Its impulse is its aim (about 1024 long) times its speed: the mass makes the fall last about a second.
         fallingStar.rB.mass = 100;
-        fallingStar.pS = PS("Trail", fallingStar.transform);
+        fallingStar.pS = Build.PS("Trail", fallingStar.transform);
         return fallingStar;
     }
 

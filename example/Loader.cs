@@ -40,9 +40,9 @@ public static class Loader
         Animator.RegisterEvent("Die", 0.5f, "die");
 
         // The layer collision matrix: the teleport ball (Player layer) leaves from inside the player.
-        Physics2D.IgnoreLayerCollision(Layer("Player"), Layer("Player"));
+        Physics2D.IgnoreLayerCollision(Build.Layer("Player"), Build.Layer("Player"));
         // The player and enemies' solid boxes pass each other; enemies touch the player by their trigger.
-        Physics2D.IgnoreLayerCollision(Layer("Player"), Layer("Enemy"));
+        Physics2D.IgnoreLayerCollision(Build.Layer("Player"), Build.Layer("Enemy"));
 
         // Master Audio's sound groups and their buses (set up in the scene in Unity).
         foreach (string s in new[] { "BossDie", "Bounce", "ChunkCrash", "CoinCollect", "Coins", "EnemyDie", "EnemyHit",
@@ -82,11 +82,6 @@ public static class Loader
         Text t = Build.Add<Text>(name, parent);
         t.text = text;
         return t;
-    }
-
-    static ParticleSystem PS(string name, Transform parent)
-    {
-        return Build.Add<ParticleSystem>(name, parent);
     }
 
     // A damaging effect's particles: one burst of duration seconds whose particles hit the colliders within
@@ -144,18 +139,13 @@ public static class Loader
         return Build.Obj(name, parent, new Vector2(x, y)).transform;
     }
 
-    static int Layer(string name)
-    {
-        return LayerMask.NameToLayer(name);
-    }
-
     // ---- the player ----
 
     static PlayerController player()
     {
         GameObject c = Keep("Crumb");
         c.tag = "Player";
-        c.layer = Layer("Player");
+        c.layer = Build.Layer("Player");
         c.transform.position = new Vector2(-128, 16);
         Rigidbody2D rb = Build.Body(c, 80);
         rb.drag = 2;
@@ -176,8 +166,8 @@ public static class Loader
         crumb.feet = Build.List(Point("FootL", c.transform, -6, -11), Point("FootR", c.transform, 6, -11));
         crumb.leftWallChecks = Build.List(Point("WallCheckL1", c.transform, -7, 6), Point("WallCheckL2", c.transform, -7, -6));
         crumb.rightWallChecks = Build.List(Point("WallCheckR1", c.transform, 7, 6), Point("WallCheckR2", c.transform, 7, -6));
-        crumb.wallDustPS = PS("WallDust", c.transform);
-        crumb.trailPS = PS("Trail", c.transform);
+        crumb.wallDustPS = Build.PS("WallDust", c.transform);
+        crumb.trailPS = Build.PS("Trail", c.transform);
         PlayerStretchAndSquash squash = Build.Add<PlayerStretchAndSquash>("Squash", c.transform);
         squash.anim = Build.Anim(squash.gameObject);
         crumb.playerStretchAndSquash = squash;
@@ -212,7 +202,7 @@ public static class Loader
         pc.gun = Ability<Gun>(c, "Gun", "Shoot along the aim.", 1);
         pc.ricochetTeleport = Ability<RicochetTeleport>(c, "Ricochet", "Throw a ball, then go where it is.", 600);
         GameObject ball = Build.Prefab("TeleportBall");
-        ball.layer = Layer("Player");
+        ball.layer = Build.Layer("Player");
         pc.ricochetTeleport.teleportBallPrefab = ball.AddComponent<TeleportBall>();
         pc.ricochetTeleport.teleportBallPrefab.rB = Build.Body(ball, 20);
         // A bouncy material makes it ricochet off walls.
@@ -430,7 +420,7 @@ public static class Loader
         force.pS = explosion.GetComponent<ParticleSystem>();
         force.radius = 96;
         force.power = new FloatRange(300, 600);
-        force.layers = (1 << Layer("Player")) | (1 << Layer("Enemy")) | (1 << Layer("Chunk"));
+        force.layers = (1 << Build.Layer("Player")) | (1 << Build.Layer("Enemy")) | (1 << Build.Layer("Chunk"));
         force.distanceFalloff = true;
         explosion.AddComponent<DamageParticle>().canHurtEnemies = true;
         // ExplosionForce sizes the shape to half its radius.
@@ -442,7 +432,7 @@ public static class Loader
         pool("ExplosionEffects", effects);
         GameObject start = Build.Prefab("ExplosionStart");
         ExplosionStart es = start.AddComponent<ExplosionStart>();
-        es.pS = PS("Flash", start.transform);
+        es.pS = Build.PS("Flash", start.transform);
         es.delayRange = new FloatRange(0.5f, 1.5f);
         pool("ExplosionStart", start);
     }
@@ -451,7 +441,7 @@ public static class Loader
     static Chunk stone()
     {
         GameObject g = Build.Prefab("Stone");
-        g.layer = Layer("Chunk");
+        g.layer = Build.Layer("Chunk");
         g.tag = "Chunk";
         Build.Sprite(g);
         Chunk ch = g.AddComponent<Chunk>();
