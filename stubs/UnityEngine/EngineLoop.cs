@@ -49,11 +49,6 @@ namespace UnityEngine
             Application.isQuitting = false;
         }
 
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames && !Application.isQuitting; i++) Step();
-        }
-
         /// One frame of 1/60 s unscaled time.
         public static void Step()
         {
