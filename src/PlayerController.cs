@@ -229,6 +229,9 @@ public class PlayerController : MonoBehaviour
         if (wings.active)
             wings.endFlight();
         ricochetTeleport.end();
+        // A throw pressed but not yet made is dropped, so the next area throws as before.
+        ricochetTeleport.StopAllCoroutines();
+        ricochetTeleport.ballOut = false;
         charging = false;
     }
 

@@ -245,6 +245,14 @@ public class AbilityTests : GameTest
         Frames(1);
         Assert.False(P.ropeController.active || P.wings.active || P.ricochetTeleport.ballOut);
         Assert.Empty(Object.FindObjectsOfType<TeleportBall>());
+
+        // A throw pressed just before the exit is dropped; the next press throws again.
+        P.ricochetTeleport.fire();
+        P.transitioning();
+        Frames(16);
+        Assert.True(P.ricochetTeleport.fire());
+        Frames(16);
+        Assert.Single(Object.FindObjectsOfType<TeleportBall>());
     }
 
     [Theory]
